@@ -1,0 +1,198 @@
+using UnityEngine;
+using UnityEngine.AI;
+using UnityEngine.UI;
+using static Scenes;
+
+/// <summary>
+/// Scenes 2 and up, a race on a straight road: "level_manager" with the race, coin, ad and traffic
+/// scripts, the eight player cars, the chase camera, a chaser to ram, a nitro pickup and the HUD
+/// with its panels. Traffic runs in three lanes 4.5 apart; the player starts in the middle one.
+/// </summary>
+public static class RaceScene
+{
+    public static destruction_race_ui_manager Build()
+    {
+        GameObject invisible = Make("invisible_obj");
+        GameObject look = Make("look_point", invisible);
+        look.transform.localPosition = new Vector3(0, 1, 10);
+        MainCamera(new Vector3(0, 4, -30), typeof(movie_chaser_cam), typeof(standing_lookat_cam));
+        GameObject cam = GameObject.Find("Main Camera");
+        var chase = cam.GetComponent<movie_chaser_cam>();
+        chase.target = invisible.transform;
+        chase.invisible_object = invisible;
+        chase.lokky = look;
+        chase.cam_x = -8;
+        chase.cam_y = 3;
+        cam.GetComponent<standing_lookat_cam>().target = invisible;
+        cam.GetComponent<standing_lookat_cam>().enabled = false;
+        Sounds(11);
+        Make("right_wall").transform.position = new Vector3(7, 0, 0);
+
+        GameObject level = Make("level_manager");
+        var race = level.AddComponent<destruction_race_ui_manager>();
+        level.AddComponent<inc_coins>();
+        level.AddComponent<AdScript>();
+        var traffic = level.AddComponent<traffic_creater_straight_Ai_script>();
+        race.player_vehicles = PlayerVehicles();
+        race.cars_to_near_miss = 10;
+        race.runner = Chaser();
+        race.destroyable_traffic = DestroyableTraffic();
+        traffic.traffic = Traffic();
+        traffic.road_patch = RoadPatch();
+        traffic.no_of_lanes = 3;
+        traffic.initial_x = -4.5f;
+
+        GameObject chaser = Object.Instantiate(race.runner, new Vector3(0, 0.5f, 60), Quaternion.identity);
+        GameObject pickup = Make("nitro_pickup", null, null, typeof(BoxCollider), typeof(pickup_creater));
+        pickup.transform.position = new Vector3(0, 0.5f, 150);
+
+        GameObject canvas = Ui("canvas", null, 640, 360, typeof(Canvas));
+        race.going_coins = Ui("going_coin", null, 640, 360, typeof(Image), typeof(coin_going_to_corner)).AsPrefab();
+        Label("coins", canvas, 1200, 680, "0");
+        Label("minutes", canvas, 600, 680);
+        Label("seconds", canvas, 680, 680);
+        Label("cars_near_missed", canvas, 100, 680, "0");
+        Label("cars_destroyed", canvas, 100, 640, "0");
+        Label("total_cars_to_destroy", canvas, 160, 640);
+        GameObject lives = Ui("life_bar_player", canvas, 100, 600);
+        for (int i = 0; i < 3; i++) Ui("life_" + i, lives, 60 + 40 * i, 600, typeof(Image));
+        GameObject chaser_lives = Ui("chaser_life", Ui("chaser_life_panel", canvas, 1100, 600), 1100, 600);
+        var bars = new GameObject[3];
+        for (int i = 0; i < 3; i++) bars[i] = Ui("chaser_life_" + i, chaser_lives, 1060 + 40 * i, 600, typeof(Image));
+        chaser.GetComponent<near_miss_check>().life_bar = bars;
+        Ui("nitro_bar", canvas, 1200, 360, typeof(Slider));
+        race.time_dis = Ui("time_dis", canvas, 640, 500);
+        Label("time_dis_count", race.time_dis, 640, 500);
+
+        Panel("initial_ui", canvas, true);
+        GameObject countdown = Ui("countdown", canvas, 640, 800, typeof(initial_ui_movements));
+        countdown.GetComponent<initial_ui_movements>().final_pos = new Vector3(640, 360, 0);
+        countdown.GetComponent<initial_ui_movements>().enabled = false;
+        Label("initial_number", countdown, 640, 800);
+        Panel("net", canvas, true, true);
+        Slide(Panel("revive_ui", canvas, true));
+        Label("revive_ui_count_down", GameObject.Find("revive_ui"), 640, 360);
+        Slide(Panel("pause_ui", canvas, true));
+        GameObject sound = Ui("sound_button", canvas, 1200, 600);
+        Panel("sound_on", sound, true);
+        Panel("sound_off", sound, false);
+        Label("coin_less", canvas, 640, 300, "not enough coins");
+        Label("get_coins", canvas, 640, 300, "watch an ad for coins");
+        GameObject buttons = Ui("buttons", canvas, 640, 100);
+        string[] tags = { "left_b", "right_b", "brake_b", "accelerate_b" };
+        for (int i = 0; i < 4; i++) Ui(tags[i], buttons, 100 + 150 * i + (i > 1 ? 700 : 0), 100).tag = tags[i];
+
+        GameObject final = Ui("final_ui", canvas, 640, 1100, typeof(initial_ui_movements));
+        final.GetComponent<initial_ui_movements>().final_pos = new Vector3(640, 360, 0);
+        final.GetComponent<initial_ui_movements>().enabled = false;
+        Panel("time_passed", final, false);
+        Panel("crashed_image", final, false);
+        GameObject win = Panel("wining_image", final, true);
+        GameObject stars = Ui("star_images", win, 640, 500);
+        for (int i = 0; i < 3; i++) Panel("filled_star", Ui("star_" + i, stars, 560 + 80 * i, 500, typeof(Image)), false);
+        Label("multiplier", win, 640, 440);
+        Counter("bonus_coins", win, 500, digits_inc_script.type_of_text.minutes_r);
+        Counter("near_miss_coins", win, 560, digits_inc_script.type_of_text.coins);
+        GameObject totals = Ui("final_coins", win, 640, 300);
+        Counter("final_coins_total", totals, 300, digits_inc_script.type_of_text.destroyed_r);
+        Counter("final_coins_shadow", totals, 300, digits_inc_script.type_of_text.destroyed_r);
+        Panel("double_coins", win, true);
+        Panel("inter_net_check", win, true);
+        race.final_numbers = Ui("final_numbers", canvas, 640, 200);
+        Counter("race_minutes", race.final_numbers, 200, digits_inc_script.type_of_text.minutes_f);
+        Counter("race_seconds", race.final_numbers, 200, digits_inc_script.type_of_text.seconds_f);
+        LoadingBar(canvas);
+        return race;
+    }
+
+    static void Slide(GameObject panel) => panel.AddComponent<initial_ui_movements>().final_pos = new Vector3(640, 360, 0);
+
+    static void Counter(string name, GameObject parent, float y, digits_inc_script.type_of_text type) =>
+        Ui(name, parent, 640, y, typeof(Text), typeof(digits_inc_script)).GetComponent<digits_inc_script>().text_type = type;
+
+    /// <summary>Eight cars named and tagged "player", all hidden; the race shows the selected one.</summary>
+    static GameObject PlayerVehicles()
+    {
+        GameObject vehicles = Make("player_vehicles").AsPrefab();
+        vehicles.transform.position = new Vector3(0, 0.5f, -20);
+        for (int i = 0; i < 8; i++)
+        {
+            GameObject car = Make("player", vehicles, "player", typeof(Rigidbody), typeof(BoxCollider), typeof(car_controller_2), typeof(player_nitor_and_speed_limit));
+            car.transform.localPosition = Vector3.zero;
+            car.transform.localScale = new Vector3(2, 1, 4);
+            car.GetComponent<car_controller_2>().acceleration = 1000;
+            foreach (string part in new[] { "boost_particles", "back_lights", "particle" }) Make(part, car);
+            car.transform.Find("particle").gameObject.SetActive(false);
+            car.SetActive(false);
+        }
+        return vehicles;
+    }
+
+    /// <summary>A traffic car: a kinematic body with one box per model, two models each with a
+    /// front and a back near-miss zone, and the destroyable marker as its last child.</summary>
+    static GameObject Traffic()
+    {
+        GameObject car = Make("traffic_car", null, "traffic_ai", typeof(Rigidbody), typeof(BoxCollider), typeof(BoxCollider), typeof(traffic_straight_ai), typeof(near_miss_check)).AsPrefab();
+        car.transform.position = new Vector3(0, 0.5f, 0);
+        car.transform.localScale = new Vector3(2, 1, 4);
+        car.GetComponent<Rigidbody>().isKinematic = true;
+        foreach (BoxCollider box in car.GetComponents<BoxCollider>()) box.enabled = false;
+        for (int m = 0; m < 2; m++)
+        {
+            GameObject model = Make("model_" + m, car);
+            foreach (float z in new[] { 0.5f, -0.5f })
+            {
+                GameObject zone = Make(z > 0 ? "front_zone" : "back_zone", model, null, typeof(BoxCollider), typeof(collider_assign));
+                zone.transform.localPosition = new Vector3(0, 0, z);
+                zone.transform.localScale = new Vector3(4, 1, 1);
+                zone.GetComponent<BoxCollider>().isTrigger = true;
+            }
+            model.SetActive(false);
+        }
+        GameObject marker = Make("destroyable_marker", car);
+        Make("indicator", marker);
+        marker.SetActive(false);
+        return car;
+    }
+
+    /// <summary>What a destroyed traffic car turns into: a body with the same models.</summary>
+    static GameObject DestroyableTraffic()
+    {
+        GameObject wreck = Make("destroyed_traffic", null, null, typeof(Rigidbody)).AsPrefab();
+        for (int m = 0; m < 2; m++) Make("model_" + m, wreck).SetActive(false);
+        return wreck;
+    }
+
+    /// <summary>A road patch with four tree sets and, under the road at its far end, the trigger
+    /// that sends it to the end of the strip.</summary>
+    static GameObject RoadPatch()
+    {
+        GameObject patch = Make("road_patch").AsPrefab();
+        GameObject trees = Make("trees", patch);
+        for (int k = 0; k < 4; k++) Make("trees_" + k, trees, "forest_obj_trees");
+        GameObject trigger = Make("road_trigger", patch, null, typeof(BoxCollider), typeof(road_patch_movement));
+        trigger.transform.localPosition = new Vector3(0, -0.5f, 33.75f);
+        trigger.transform.localScale = new Vector3(20, 1.2f, 1);
+        trigger.GetComponent<BoxCollider>().isTrigger = true;
+        return patch;
+    }
+
+    /// <summary>The chaser to ram: it runs ahead on its agent, records its path and carries its
+    /// indicator, wreck camera and debris box.</summary>
+    static GameObject Chaser()
+    {
+        GameObject chaser = Make("chaser", null, "chaser", typeof(Rigidbody), typeof(BoxCollider), typeof(NavMeshAgent), typeof(straight_chase_car_Ai), typeof(near_miss_check), typeof(scaling_sprite)).AsPrefab();
+        chaser.transform.localScale = new Vector3(2, 1, 4);
+        chaser.GetComponent<NavMeshAgent>().speed = 20;
+        chaser.GetComponent<straight_chase_car_Ai>().record_pos = true;
+        Make("indicator", chaser);
+        GameObject wreck_cam = Make("camera", chaser, null, typeof(Camera), typeof(standing_lookat_cam));
+        wreck_cam.GetComponent<standing_lookat_cam>().target = chaser;
+        wreck_cam.SetActive(false);
+        GameObject debris = Make("evora_box", chaser, null, typeof(Rigidbody), typeof(BoxCollider));
+        debris.GetComponent<Rigidbody>().isKinematic = true;
+        debris.GetComponent<BoxCollider>().enabled = false;
+        Make("particle", debris).SetActive(false);
+        return chaser;
+    }
+}
