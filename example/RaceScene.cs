@@ -43,8 +43,8 @@ public static class RaceScene
         traffic.initial_x = -4.5f;
 
         GameObject chaser = Object.Instantiate(race.runner, new Vector3(0, 0.5f, 60), Quaternion.identity);
-        GameObject pickup = Make("nitro_pickup", null, null, typeof(BoxCollider), typeof(pickup_creater));
-        pickup.transform.position = new Vector3(0, 0.5f, 150);
+        race.nitro = Make("nitro_pickup", null, null, typeof(BoxCollider), typeof(pickup_creater)).AsPrefab();
+        Object.Instantiate(race.nitro, new Vector3(0, 0.5f, 150), Quaternion.identity);
 
         GameObject canvas = Ui("canvas", null, 640, 360, typeof(Canvas));
         race.going_coins = Ui("going_coin", null, 640, 360, typeof(Image), typeof(coin_going_to_corner)).AsPrefab();

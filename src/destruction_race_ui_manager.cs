@@ -49,6 +49,7 @@ public class destruction_race_ui_manager : MonoBehaviour
 
     GameObject sound_obj;
     public GameObject runner;
+    public GameObject nitro;
     GameObject[] runner_opp;
 
     public AudioSource[] sounds;
@@ -1244,6 +1245,7 @@ public class destruction_race_ui_manager : MonoBehaviour
     {
         if (net != null)
         {
+            net.SetActive(true);
         }
     }
     public void add_coins()
@@ -1343,6 +1345,7 @@ public class destruction_race_ui_manager : MonoBehaviour
     }
     public void ins_nitro(Vector3 pos)
     {
+        Instantiate(nitro, pos, nitro.transform.rotation);
     }
     public void pause_gameplay()
     {

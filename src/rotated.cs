@@ -7,7 +7,7 @@ public class rotated : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        
+        angle_y = transform.localEulerAngles.y;
     }
 
     // Update is called once per frame
@@ -15,6 +15,10 @@ public class rotated : MonoBehaviour
     {
         if (begin_rotation)
         {
+            // A quarter turn about the vertical axis per click.
+            angle_y += 90;
+            transform.localEulerAngles = new Vector3(transform.localEulerAngles.x, angle_y, transform.localEulerAngles.z);
+            begin_rotation = false;
         }
     }
 }
