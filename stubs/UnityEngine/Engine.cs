@@ -1,6 +1,7 @@
 // Stand-in for the Unity player loop and its small static services: Engine (host-facing: runs
 // frames in Unity's order and resets the world), Time, Input, Screen, Application and Debug.
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -26,6 +27,7 @@ namespace UnityEngine
         {
             foreach (GameObject g in objects.ToList()) DestroyNow(g);
             objects.Clear();
+            version++;
             doomed.Clear();
             later.Clear();
             hostMode = true;
@@ -71,8 +73,23 @@ namespace UnityEngine
             hostMode = true;
         }
 
-        static List<MonoBehaviour> Scripts() =>
-            objects.Where(g => g.inScene && g.activeInHierarchy).SelectMany(g => g.components.OfType<MonoBehaviour>()).ToList();
+        /// <summary>Bumped by every change to which objects and components are live, so that the
+        /// lists below are rebuilt only then.</summary>
+        internal static int version;
+        static readonly Dictionary<Type, (int version, IList list)> live = new Dictionary<Type, (int, IList)>();
+        /// <summary>The components of that type on active scene objects, in creation order.</summary>
+        internal static List<T> Live<T>()
+        {
+            if (live.TryGetValue(typeof(T), out var cached) && cached.version == version) return (List<T>)cached.list;
+            var found = new List<T>();
+            foreach (GameObject g in objects)
+                if (g.inScene && g.activeInHierarchy)
+                    foreach (Component c in g.components)
+                        if (c is T t && !c.destroyed) found.Add(t);
+            live[typeof(T)] = (version, found);
+            return found;
+        }
+        static List<MonoBehaviour> Scripts() => Live<MonoBehaviour>();
         static bool Live(MonoBehaviour m) => !m.destroyed && m.gameObject.inScene && m.gameObject.activeInHierarchy;
         static bool Ready(MonoBehaviour m) => m.started && m.enabled && Live(m);
 
@@ -110,12 +127,14 @@ namespace UnityEngine
                 g.transform.SetParentLocal(null);
                 g.destroyed = true;
                 objects.Remove(g);
+                version++;
             }
             else if (obj is Component c && !(c is Transform))
             {
                 c.destroyed = true;
                 (c as MonoBehaviour)?.routines.Clear();
                 c.gameObject.components.Remove(c);
+                version++;
             }
         }
 
@@ -133,8 +152,17 @@ namespace UnityEngine
 
         internal static void Message(MonoBehaviour m, string name, object arg = null)
         {
-            MethodInfo method = FindMethod(m.GetType(), name);
-            if (method != null) Call(m, method, method.GetParameters().Length == 0 ? null : new[] { arg });
+            if (!m.calls.TryGetValue(name, out Action call))
+            {
+                MethodInfo method = FindMethod(m.GetType(), name);
+                if (method == null) call = null;
+                else if (method.GetParameters().Length == 0) call = (Action)Delegate.CreateDelegate(typeof(Action), m, method);
+                else call = () => method.Invoke(m, new[] { m.argument });
+                m.calls[name] = call;
+            }
+            if (call == null) return;
+            m.argument = arg;
+            Guard(call);
         }
 
         /// <summary>An exception in a script is logged and the frame goes on, as in Unity.</summary>
@@ -172,7 +200,7 @@ namespace UnityEngine
         public static float deltaTime => 0.02f * timeScale;
         public static int frameCount { get; internal set; }
         public static float timeScale { get; set; } = 1;
-        internal static void Advance() { timeD += deltaTime; realtime += 0.02; }
+        internal static void Advance() { timeD += 0.02 * timeScale; realtime += 0.02; }
         internal static void Reset() { timeD = realtime = 0; frameCount = 0; timeScale = 1; }
     }
 

@@ -43,6 +43,7 @@ namespace UnityEngine
             GameObject copy = CopyTree(source, map);
             copy.name = source.name + "(Clone)";
             copy.prefab = false;
+            Engine.version++;
             if (position.HasValue) copy.transform.localPosition = position.Value;
             if (rotation.HasValue) copy.transform.localRotation = rotation.Value;
             foreach (var pair in map)
@@ -127,11 +128,12 @@ namespace UnityEngine
             transform.go = this;
             components.Add(transform);
             Engine.objects.Add(this);
+            Engine.version++;
         }
 
         /// <summary>Host-facing: keeps this tree out of the scene, as a prefab asset: its scripts get no
         /// messages and Find does not see it; Instantiate makes live copies.</summary>
-        public GameObject AsPrefab() { prefab = true; return this; }
+        public GameObject AsPrefab() { prefab = true; Engine.version++; return this; }
         internal bool inScene => !destroyed && !transform.root.gameObject.prefab;
 
         public bool activeSelf => activeSelf_;
@@ -142,12 +144,18 @@ namespace UnityEngine
             if (activeSelf_ == value) return;
             bool was = activeInHierarchy;
             activeSelf_ = value;
+            Engine.version++;
             if (value && !was && activeInHierarchy) Engine.Activated(this);
             if (!value && was) Engine.Deactivated(this);
         }
 
         public T GetComponent<T>() { foreach (Component c in components) if (c is T t && !c.destroyed) return t; return default; }
-        public T[] GetComponents<T>() => components.Where(c => !c.destroyed).OfType<T>().ToArray();
+        public T[] GetComponents<T>()
+        {
+            var found = new List<T>();
+            foreach (Component c in components) if (c is T t && !c.destroyed) found.Add(t);
+            return found.ToArray();
+        }
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
         internal Component AddComponent(Type t)
         {
@@ -155,7 +163,7 @@ namespace UnityEngine
             Engine.Added(c);
             return c;
         }
-        internal Component Attach(Component c) { c.go = this; components.Add(c); return c; }
+        internal Component Attach(Component c) { c.go = this; components.Add(c); Engine.version++; return c; }
 
         static IEnumerable<GameObject> Live => Engine.objects.Where(g => g.inScene && g.activeInHierarchy);
         public static GameObject Find(string name) => Live.FirstOrDefault(g => g.name == name);
@@ -208,6 +216,9 @@ namespace UnityEngine
     public class MonoBehaviour : Behaviour
     {
         internal bool awoken, started;
+        /// <summary>The engine's messages to this script, found once by name.</summary>
+        internal readonly Dictionary<string, Action> calls = new Dictionary<string, Action>();
+        internal object argument;
         internal readonly List<Coroutine> routines = new List<Coroutine>();
 
         public Coroutine StartCoroutine(IEnumerator routine)
@@ -241,26 +252,46 @@ namespace UnityEngine
         public Vector3 localPosition { get => localPositionV; set => localPositionV = value; }
         public Vector3 localScale { get => localScaleV; set => localScaleV = value; }
         public Vector3 localEulerAngles { get => localRotation.eulerAngles; set => localRotation = Quaternion.Euler(value); }
-        public Vector3 lossyScale => parentT is null ? localScaleV : Vector3.Scale(parentT.lossyScale, localScaleV);
+        public Vector3 lossyScale { get { World(out _, out _, out Vector3 s); return s; } }
 
         public Vector3 position
         {
-            get => parentT is null ? localPositionV : parentT.TransformPoint(localPositionV);
+            get { World(out Vector3 p, out _, out _); return p; }
             set => localPositionV = parentT is null ? value : parentT.InverseTransformPoint(value);
         }
         public Quaternion rotation
         {
-            get => parentT is null ? localRotation : parentT.rotation * localRotation;
+            get { World(out _, out Quaternion r, out _); return r; }
             set => localRotation = parentT is null ? value : Quaternion.Inverse(parentT.rotation) * value;
         }
         public Vector3 forward => rotation * Vector3.forward;
         public Vector3 right => rotation * Vector3.right;
         public Vector3 up => rotation * Vector3.up;
 
-        internal Vector3 TransformPoint(Vector3 p) => position + rotation * Vector3.Scale(lossyScale, p);
+        /// <summary>The world position, rotation and scale, in one walk up the tree.</summary>
+        internal void World(out Vector3 pos, out Quaternion rot, out Vector3 scale)
+        {
+            if (parentT is null)
+            {
+                pos = localPositionV;
+                rot = localRotation;
+                scale = localScaleV;
+                return;
+            }
+            parentT.World(out Vector3 pp, out Quaternion pr, out Vector3 ps);
+            pos = pp + pr * Vector3.Scale(ps, localPositionV);
+            rot = pr * localRotation;
+            scale = Vector3.Scale(ps, localScaleV);
+        }
+        internal Vector3 TransformPoint(Vector3 p)
+        {
+            World(out Vector3 pos, out Quaternion rot, out Vector3 scale);
+            return pos + rot * Vector3.Scale(scale, p);
+        }
         public Vector3 InverseTransformPoint(Vector3 p)
         {
-            Vector3 s = lossyScale, local = Quaternion.Inverse(rotation) * (p - position);
+            World(out Vector3 pos, out Quaternion rot, out Vector3 s);
+            Vector3 local = Quaternion.Inverse(rot) * (p - pos);
             return new Vector3(s.x == 0 ? 0 : local.x / s.x, s.y == 0 ? 0 : local.y / s.y, s.z == 0 ? 0 : local.z / s.z);
         }
 
@@ -287,6 +318,7 @@ namespace UnityEngine
         }
         internal void SetParentLocal(Transform p)
         {
+            Engine.version++;
             parentT?.children.Remove(this);
             parentT = p;
             p?.children.Add(this);

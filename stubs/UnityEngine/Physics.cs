@@ -26,7 +26,8 @@ namespace UnityEngine
 
     public class Collider : Component
     {
-        public bool enabled { get; set; } = true;
+        bool on = true;
+        public bool enabled { get => on; set { on = value; Engine.version++; } }
         public bool isTrigger { get; set; }
         /// <summary>The Rigidbody on this object or the nearest parent.</summary>
         internal Rigidbody attachedRigidbody
@@ -43,9 +44,13 @@ namespace UnityEngine
     /// <summary>An axis-aligned box around its transform's position, sized by lossyScale.</summary>
     public class BoxCollider : Collider
     {
-        internal Vector3 min => transform.position - Half;
-        internal Vector3 max => transform.position + Half;
-        Vector3 Half { get { Vector3 s = transform.lossyScale; return new Vector3(Math.Abs(s.x), Math.Abs(s.y), Math.Abs(s.z)) / 2; } }
+        internal void Bounds(out Vector3 min, out Vector3 max)
+        {
+            transform.World(out Vector3 p, out _, out Vector3 s);
+            var half = new Vector3(Math.Abs(s.x), Math.Abs(s.y), Math.Abs(s.z)) / 2;
+            min = p - half;
+            max = p + half;
+        }
     }
 
     public struct JointSpring { public float spring, damper, targetPosition; }
@@ -81,8 +86,17 @@ namespace UnityEngine
             touching.Clear();
         }
 
-        static List<BoxCollider> Boxes() => Engine.objects.Where(g => g.inScene && g.activeInHierarchy)
-            .SelectMany(g => g.GetComponents<BoxCollider>()).Where(b => b.enabled).ToList();
+        static int boxesVersion = -1;
+        static List<BoxCollider> boxes;
+        static List<BoxCollider> Boxes()
+        {
+            if (boxesVersion != Engine.version)
+            {
+                boxes = Engine.Live<BoxCollider>().Where(b => b.enabled).ToList();
+                boxesVersion = Engine.version;
+            }
+            return boxes;
+        }
 
         public static bool Raycast(Ray ray, out RaycastHit hitInfo) => Raycast(ray, out hitInfo, float.PositiveInfinity);
         /// <summary>The nearest enabled box the ray enters; a box holding the origin is not hit.</summary>
@@ -93,7 +107,8 @@ namespace UnityEngine
             bool found = false;
             foreach (BoxCollider box in Boxes())
             {
-                if (Enter(ray, box.min, box.max, out float t) && t <= best)
+                box.Bounds(out Vector3 min, out Vector3 max);
+                if (Enter(ray, min, max, out float t) && t <= best)
                 {
                     best = t;
                     found = true;
@@ -105,43 +120,49 @@ namespace UnityEngine
 
         static bool Enter(Ray ray, Vector3 min, Vector3 max, out float enter)
         {
+            Vector3 o = ray.origin, d = ray.direction;
             enter = 0;
-            float[] o = { ray.origin.x, ray.origin.y, ray.origin.z }, d = { ray.direction.x, ray.direction.y, ray.direction.z };
-            float[] lo = { min.x, min.y, min.z }, hi = { max.x, max.y, max.z };
-            if (Enumerable.Range(0, 3).All(i => o[i] >= lo[i] && o[i] <= hi[i])) return false;
+            if (o.x >= min.x && o.x <= max.x && o.y >= min.y && o.y <= max.y && o.z >= min.z && o.z <= max.z) return false;
             float near = 0, far = float.PositiveInfinity;
-            for (int i = 0; i < 3; i++)
-            {
-                if (Math.Abs(d[i]) < 1e-9f)
-                {
-                    if (o[i] < lo[i] || o[i] > hi[i]) return false;
-                    continue;
-                }
-                float a = (lo[i] - o[i]) / d[i], b = (hi[i] - o[i]) / d[i];
-                near = Math.Max(near, Math.Min(a, b));
-                far = Math.Min(far, Math.Max(a, b));
-            }
+            if (!Slab(o.x, d.x, min.x, max.x, ref near, ref far) || !Slab(o.y, d.y, min.y, max.y, ref near, ref far) || !Slab(o.z, d.z, min.z, max.z, ref near, ref far)) return false;
             enter = near;
             return near <= far;
+        }
+
+        static bool Slab(float o, float d, float lo, float hi, ref float near, ref float far)
+        {
+            if (Math.Abs(d) < 1e-9f) return o >= lo && o <= hi;
+            float a = (lo - o) / d, b = (hi - o) / d;
+            near = Math.Max(near, Math.Min(a, b));
+            far = Math.Min(far, Math.Max(a, b));
+            return true;
         }
 
         /// <summary>Moves each non-kinematic body and each agent, then sends the contact messages of
         /// boxes that began or go on overlapping.</summary>
         internal static void Step()
         {
-            foreach (Rigidbody body in Engine.objects.Where(g => g.inScene && g.activeInHierarchy).SelectMany(g => g.GetComponents<Rigidbody>()).ToList())
+            foreach (Rigidbody body in Engine.Live<Rigidbody>())
                 if (!body.isKinematic) body.transform.position += body.velocity * Time.deltaTime;
-            foreach (AI.NavMeshAgent agent in Engine.objects.Where(g => g.inScene && g.activeInHierarchy).SelectMany(g => g.GetComponents<AI.NavMeshAgent>()).ToList())
-                agent.Move();
+            foreach (AI.NavMeshAgent agent in Engine.Live<AI.NavMeshAgent>()) agent.Move();
 
             List<BoxCollider> boxes = Boxes();
+            int n = boxes.Count;
+            var min = new Vector3[n];
+            var max = new Vector3[n];
+            var bodies = new Rigidbody[n];
+            for (int i = 0; i < n; i++)
+            {
+                boxes[i].Bounds(out min[i], out max[i]);
+                bodies[i] = boxes[i].attachedRigidbody;
+            }
             var now = new HashSet<(BoxCollider, BoxCollider)>();
-            for (int i = 0; i < boxes.Count; i++)
-                for (int j = i + 1; j < boxes.Count; j++)
+            for (int i = 0; i < n; i++)
+                for (int j = i + 1; j < n; j++)
                 {
                     BoxCollider a = boxes[i], b = boxes[j];
-                    Rigidbody ra = a.attachedRigidbody, rb = b.attachedRigidbody;
-                    if ((ra is null && rb is null) || ReferenceEquals(ra, rb) || !Overlap(a, b)) continue;
+                    Rigidbody ra = bodies[i], rb = bodies[j];
+                    if ((ra is null && rb is null) || ReferenceEquals(ra, rb) || !Overlap(min[i], max[i], min[j], max[j])) continue;
                     now.Add((a, b));
                     bool began = !touching.Contains((a, b));
                     if (a.isTrigger || b.isTrigger)
@@ -158,9 +179,8 @@ namespace UnityEngine
             touching = now;
         }
 
-        static bool Overlap(BoxCollider a, BoxCollider b)
+        static bool Overlap(Vector3 amin, Vector3 amax, Vector3 bmin, Vector3 bmax)
         {
-            Vector3 amin = a.min, amax = a.max, bmin = b.min, bmax = b.max;
             return amin.x < bmax.x && bmin.x < amax.x && amin.y < bmax.y && bmin.y < amax.y && amin.z < bmax.z && bmin.z < amax.z;
         }
 
