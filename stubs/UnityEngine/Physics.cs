@@ -157,6 +157,8 @@ namespace UnityEngine
                 bodies[i] = boxes[i].attachedRigidbody;
             }
             var now = new HashSet<(BoxCollider, BoxCollider)>();
+            var triggers = new List<Action>();
+            var collisions = new List<Action>();
             for (int i = 0; i < n; i++)
                 for (int j = i + 1; j < n; j++)
                 {
@@ -167,16 +169,17 @@ namespace UnityEngine
                     bool began = !touching.Contains((a, b));
                     if (a.isTrigger || b.isTrigger)
                     {
-                        if (began) { Send(a, ra, "OnTriggerEnter", b); Send(b, rb, "OnTriggerEnter", a); }
+                        if (began) triggers.Add(() => { Send(a, ra, "OnTriggerEnter", b); Send(b, rb, "OnTriggerEnter", a); });
                     }
                     else
                     {
                         string message = began ? "OnCollisionEnter" : "OnCollisionStay";
-                        Send(a, ra, message, new Collision(b));
-                        Send(b, rb, message, new Collision(a));
+                        collisions.Add(() => { Send(a, ra, message, new Collision(b)); Send(b, rb, message, new Collision(a)); });
                     }
                 }
             touching = now;
+            // Unity sends a step's trigger messages before its collision messages.
+            foreach (Action send in triggers.Concat(collisions)) send();
         }
 
         static bool Overlap(Vector3 amin, Vector3 amax, Vector3 bmin, Vector3 bmax)
