@@ -121,7 +121,7 @@ public static class RaceScene
             car.transform.localPosition = Vector3.zero;
             car.transform.localScale = new Vector3(2, 1, 4);
             car.GetComponent<car_controller_2>().acceleration = 1000;
-            foreach (string part in new[] { "boost_particles", "back_lights", "particle" }) Make(part, car);
+            foreach (string part in new[] { "model_" + i, "boost_particles", "back_lights", "particle" }) Make(part, car);
             car.transform.Find("particle").gameObject.SetActive(false);
             car.SetActive(false);
         }
