@@ -29,7 +29,7 @@ namespace GoogleMobileAds.Api
         public AdSize(int width, int height) { }
     }
 
-    public enum AdPosition { Top, Bottom, TopLeft, TopRight, BottomLeft, BottomRight, Center }
+    public enum AdPosition { Top }
 
     public class AdFailedToLoadEventArgs : EventArgs
     {
