@@ -59,6 +59,9 @@ public abstract class GameTest : IDisposable
         return race;
     }
 
+    protected static void near(Vector3 expected, Vector3 actual, float within = 0.05f) =>
+        Assert.True((expected - actual).magnitude < within, $"expected {expected}, was {actual}");
+
     protected static T find<T>(string name) => GameObject.Find(name).GetComponent<T>();
     protected static string text(string name) => find<UnityEngine.UI.Text>(name).text;
 
