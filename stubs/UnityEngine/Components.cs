@@ -9,8 +9,7 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         /// <summary>The enabled camera tagged "MainCamera" on an active object.</summary>
-        public static Camera main => Engine.objects.Where(g => g.inScene && g.activeInHierarchy && g.tag == "MainCamera")
-            .Select(g => g.GetComponent<Camera>()).FirstOrDefault(c => c != null && c.enabled);
+        public static Camera main => Engine.Live<Camera>().FirstOrDefault(c => c.enabled && c.tag == "MainCamera");
         public float farClipPlane { get; set; } = 1000;
         public float nearClipPlane { get; set; } = 0.3f;
         /// <summary>A perspective ray through that pixel, with a 60 degree vertical field of view.</summary>

@@ -30,8 +30,7 @@ namespace UnityEngine
         public static void Destroy(Object obj, float t) { if (!IsNull(obj)) Engine.ScheduleDestroy(obj, t); }
 
         /// <summary>Host-facing: the components of that type on active scene objects.</summary>
-        public static T[] FindObjectsOfType<T>() where T : Object =>
-            Engine.objects.Where(g => g.inScene && g.activeInHierarchy).SelectMany(g => g.GetComponents<T>()).ToArray();
+        public static T[] FindObjectsOfType<T>() where T : Object => Engine.Live<T>().ToArray();
 
         public static T Instantiate<T>(T original) where T : Object => Clone(original, null, null);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => Clone(original, position, rotation);
