@@ -166,7 +166,6 @@ namespace UnityEngine
         }
 
         /// <summary>An exception in a script is logged and the frame goes on, as in Unity.</summary>
-        internal static void Call(object target, MethodInfo method, object[] args) => Guard(() => method.Invoke(target, args));
         static void Guard(Action act)
         {
             try { act(); }

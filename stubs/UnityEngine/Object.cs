@@ -172,11 +172,7 @@ namespace UnityEngine
         public void SendMessage(string methodName) => SendMessage(methodName, null);
         public void SendMessage(string methodName, object value)
         {
-            foreach (MonoBehaviour m in GetComponents<MonoBehaviour>())
-            {
-                MethodInfo method = Engine.FindMethod(m.GetType(), methodName);
-                if (method != null) Engine.Call(m, method, method.GetParameters().Length == 0 ? null : new[] { value });
-            }
+            foreach (MonoBehaviour m in GetComponents<MonoBehaviour>()) Engine.Message(m, methodName, value);
         }
     }
 
