@@ -39,6 +39,11 @@ public class screen_shots : MonoBehaviour
     void Update()
     {
         takeHiResShot |= Input.GetKeyDown("k");
+        if (takeHiResShot)
+        {
+            ScreenCapture.CaptureScreenshot(ScreenShotName(resWidth, resHeight));
+            takeHiResShot = false;
+        }
 
         time += Time.deltaTime;
         time_t += Time.deltaTime;

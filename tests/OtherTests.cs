@@ -20,7 +20,17 @@ public class OtherTests : GameTest
         Assert.Equal(new[] { "0.png" }, shots());
         Engine.RunFrames(120);
         Assert.Equal(new[] { "0.png", "1.png", "2.png" }, shots());
-        Assert.Matches(@"^" + Application.dataPath + @"/screenshots/screen_640x360_\d{4}-\d\d-\d\d_\d\d-\d\d-\d\d\.png$", screen_shots.ScreenShotName(640, 360));
+
+        string folder = Application.dataPath + "/screenshots", name = "^" + folder + @"/screen_640x360_\d{4}-\d\d-\d\d_\d\d-\d\d-\d\d\.png$";
+        if (Directory.Exists(folder)) Directory.Delete(folder, true);
+        Input.SetKey(KeyCode.K, true);
+        Engine.Frame();
+        Assert.Matches(name, Assert.Single(Directory.GetFiles(folder)));
+        Directory.Delete(folder, true);
+        camera.TakeHiResShot();
+        Engine.Frame();
+        Assert.Matches(name, Assert.Single(Directory.GetFiles(folder)));
+        Directory.Delete(folder, true);
     }
 
     [Fact]

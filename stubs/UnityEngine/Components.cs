@@ -73,9 +73,14 @@ namespace UnityEngine
 
     public static class ScreenCapture
     {
-        /// <summary>Writes a blank placeholder file; a relative name lands in persistentDataPath, as on a phone.</summary>
-        public static void CaptureScreenshot(string filename) =>
-            File.WriteAllBytes(Path.Combine(Application.persistentDataPath, filename), new byte[0]);
+        /// <summary>Writes a blank placeholder file, making its folder when missing; a relative name
+        /// lands in persistentDataPath, as on a phone.</summary>
+        public static void CaptureScreenshot(string filename)
+        {
+            string path = Path.Combine(Application.persistentDataPath, filename);
+            Directory.CreateDirectory(Path.GetDirectoryName(path));
+            File.WriteAllBytes(path, new byte[0]);
+        }
     }
 
     public class AsyncOperation : YieldInstruction
