@@ -10,7 +10,8 @@ using UnityEngine.UI;
 ///   click OBJECT METHOD   what a UI Button does: calls that public method on the named object
 ///   key KEYCODE down|up   mouse X Y down|up   touch X Y   untouch
 ///   frames N              quit
-/// Every command but frames runs one frame; after each, the text of every active Text is shown.
+/// Every command but frames runs one frame; after each, the text of every active Text is shown,
+/// and where the player's car is and which way it faces.
 /// </summary>
 public static class Program
 {
@@ -68,6 +69,8 @@ public static class Program
     static void Screen()
     {
         var texts = UnityEngine.Object.FindObjectsOfType<Text>().Where(t => t.enabled);
-        Console.WriteLine("[scene " + SceneManager.GetActiveScene().buildIndex + "] " + string.Join(" | ", texts.Select(t => t.name + "=" + t.text)));
+        Transform car = GameObject.Find("player")?.transform;
+        string view = car == null ? "" : " | player at " + car.position + " facing " + car.forward;
+        Console.WriteLine("[scene " + SceneManager.GetActiveScene().buildIndex + "] " + string.Join(" | ", texts.Select(t => t.name + "=" + t.text)) + view);
     }
 }

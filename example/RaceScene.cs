@@ -120,7 +120,9 @@ public static class RaceScene
             GameObject car = Make("player", vehicles, "player", typeof(Rigidbody), typeof(BoxCollider), typeof(car_controller_2), typeof(player_nitor_and_speed_limit));
             car.transform.localPosition = Vector3.zero;
             car.transform.localScale = new Vector3(2, 1, 4);
+            car.GetComponent<Rigidbody>().mass = 1000;
             car.GetComponent<car_controller_2>().acceleration = 1000;
+            car.GetComponent<player_nitor_and_speed_limit>().nitro_force = 1000000;
             foreach (string part in new[] { "model_" + i, "boost_particles", "back_lights", "particle" }) Make(part, car);
             car.transform.Find("particle").gameObject.SetActive(false);
             car.SetActive(false);

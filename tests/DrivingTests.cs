@@ -40,7 +40,7 @@ public class DrivingTests : GameTest
     }
 
     [Fact]
-    public void J27_touch_brake_lights_the_back_lights_and_reverses_below_speed_1()
+    public void J27_touch_brake_lights_the_back_lights_and_reverses_below_speed_1_and_the_side_buttons_turn()
     {
         started_race();
         GameObject car = GameObject.Find("player");
@@ -60,6 +60,14 @@ public class DrivingTests : GameTest
         Input.SetTouches();
         Engine.Frame();
         Assert.False(lights.activeSelf);
+
+        Input.SetTouches(new Vector2(250, 100));
+        Engine.RunFrames(50);
+        float right = car.transform.forward.x;
+        Assert.True(right > 0.2f);
+        Input.SetTouches(new Vector2(100, 100));
+        Engine.RunFrames(150);
+        Assert.True(car.transform.forward.x < right - 0.2f);
     }
 
     [Fact]

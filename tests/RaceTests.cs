@@ -42,6 +42,7 @@ public class RaceTests : GameTest
         var race = find<destruction_race_ui_manager>("level_manager");
         Text number = find<Text>("initial_number");
         race.start_race();
+        Input.SetTouches(new Vector2(1250, 100));
         var numbers = new List<string>();
         for (int i = 0; i < 300 && race.paused; i++)
         {
@@ -51,6 +52,7 @@ public class RaceTests : GameTest
         }
         Assert.Equal(new[] { "3", "2", "1", "0" }, numbers.Take(4));
         Assert.False(race.paused || player.GetComponent<Rigidbody>().isKinematic);
+        Assert.True(player.GetComponent<Rigidbody>().velocity.magnitude < 1);
         Assert.False(shown("countdown") || shown("initial_ui"));
     }
 

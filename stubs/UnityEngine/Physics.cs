@@ -1,6 +1,7 @@
 // Stand-in for Unity's physics (plain): Rigidbody, Collider, BoxCollider, WheelCollider, JointSpring,
-// Physics, Collision and ForceMode. Bodies move by their velocity, boxes are axis-aligned and sized
-// by lossyScale, raycasts and contact messages follow Unity's rules; no gravity, no rotation solving.
+// Physics, Collision and ForceMode. Bodies move by their velocity and turn by their angular velocity,
+// boxes are axis-aligned and sized by lossyScale, raycasts and contact messages follow Unity's rules;
+// no gravity, no contact response.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -15,11 +16,18 @@ namespace UnityEngine
         public float mass { get; set; } = 1;
         public bool isKinematic { get; set; }
         public Vector3 centerOfMass { get; set; }
+        /// <summary>Radians a second, at most 7, slowed by an angular drag of 0.05, as Unity's defaults.</summary>
+        internal Vector3 angularVelocity;
         public void AddForce(Vector3 force) => AddForce(force, ForceMode.Force);
-        /// <summary>Changes velocity by force / mass over one step.</summary>
-        public void AddForce(Vector3 force, ForceMode mode) => velocity += force / mass * Time.deltaTime;
-        /// <summary>Plain: no rotation is simulated.</summary>
-        public void AddTorque(Vector3 torque) { }
+        /// <summary>Changes velocity by force / mass over one step; a kinematic body takes no force.</summary>
+        public void AddForce(Vector3 force, ForceMode mode) { if (!isKinematic) velocity += force / mass * Time.deltaTime; }
+        /// <summary>Changes angular velocity by torque / mass over one step; a kinematic body takes no torque.</summary>
+        public void AddTorque(Vector3 torque)
+        {
+            if (isKinematic) return;
+            angularVelocity += torque / mass * Time.deltaTime;
+            if (angularVelocity.magnitude > 7) angularVelocity = angularVelocity.normalized * 7;
+        }
         /// <summary>Plain: no explosion is simulated.</summary>
         public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius) { }
     }
@@ -62,7 +70,7 @@ namespace UnityEngine
         public float steerAngle { get; set; }
         public float suspensionDistance { get; set; } = 0.3f;
         public float forceAppPointDistance { get; set; }
-        public JointSpring suspensionSpring { get; set; }
+        public JointSpring suspensionSpring { get; set; } = new JointSpring { spring = 35000, damper = 4500, targetPosition = 0.5f };
         public float sprungMass => attachedRigidbody is Rigidbody r ? r.mass / 4 : 0;
     }
 
@@ -138,12 +146,18 @@ namespace UnityEngine
             return true;
         }
 
-        /// <summary>Moves each non-kinematic body and each agent, then sends the contact messages of
-        /// boxes that began or go on overlapping.</summary>
+        /// <summary>Moves and turns each non-kinematic body, moves each agent, then sends the contact
+        /// messages of boxes that began or go on overlapping.</summary>
         internal static void Step()
         {
             foreach (Rigidbody body in Engine.Live<Rigidbody>())
-                if (!body.isKinematic) body.transform.position += body.velocity * Time.deltaTime;
+            {
+                if (body.isKinematic) continue;
+                body.transform.position += body.velocity * Time.deltaTime;
+                body.angularVelocity *= 1 - 0.05f * Time.deltaTime;
+                Vector3 w = body.angularVelocity;
+                if (w.magnitude > 0) body.transform.rotation = Quaternion.AngleAxis(w.magnitude * Time.deltaTime * Mathf.Rad2Deg, w) * body.transform.rotation;
+            }
             foreach (AI.NavMeshAgent agent in Engine.Live<AI.NavMeshAgent>()) agent.Move();
 
             List<BoxCollider> boxes = Boxes();
