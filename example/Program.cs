@@ -9,9 +9,12 @@ using UnityEngine.UI;
 /// Plays the game from typed commands, one a line:
 ///   click OBJECT METHOD   what a UI Button does: calls that public method on the named object
 ///   key KEYCODE down|up   mouse X Y down|up   touch X Y   untouch
+///   slider NAME VALUE     drag NAME X Y         what a finger does to a slider or a UI object
+///   net off|on            fill unity|admob|applovin on|off   the network and the ad networks
 ///   frames N              quit
 /// Every command but frames runs one frame; after each, the text of every active Text is shown,
-/// and where the player's car is and which way it faces.
+/// the names of the images that show, the colour of painted meshes, and where the player's car is
+/// and which way it faces.
 /// </summary>
 public static class Program
 {
@@ -39,6 +42,12 @@ public static class Program
                 }
                 else if (w[0] == "touch") Input.SetTouches(new Vector2(float.Parse(w[1]), float.Parse(w[2])));
                 else if (w[0] == "untouch") Input.SetTouches();
+                else if (w[0] == "slider") (Named(w[1]).GetComponent<Slider>() ?? throw new ArgumentException(w[1] + " is no slider")).value = float.Parse(w[2]);
+                else if (w[0] == "drag") Named(w[1]).transform.position = new Vector3(float.Parse(w[2]), float.Parse(w[3]), 0);
+                else if (w[0] == "net") Application.internetReachability = On(w[1]) ? NetworkReachability.ReachableViaLocalAreaNetwork : NetworkReachability.NotReachable;
+                else if (w[0] == "fill" && w[1] == "unity") UnityEngine.Advertisements.Advertisement.fill = On(w[2]);
+                else if (w[0] == "fill" && w[1] == "admob") GoogleMobileAds.Api.MobileAds.fill = On(w[2]);
+                else if (w[0] == "fill" && w[1] == "applovin") AppLovin.fill = On(w[2]);
                 else if (w[0] == "frames") frames = int.Parse(w[1]);
                 else throw new ArgumentException("unknown command");
             }
@@ -52,9 +61,13 @@ public static class Program
         }
     }
 
+    static GameObject Named(string objectName) => GameObject.Find(objectName) ?? throw new ArgumentException("no active object " + objectName);
+
+    static bool On(string word) => word == "on" || (word == "off" ? false : throw new ArgumentException("on or off"));
+
     static void Click(string objectName, string method)
     {
-        GameObject target = GameObject.Find(objectName) ?? throw new ArgumentException("no active object " + objectName);
+        GameObject target = Named(objectName);
         foreach (MonoBehaviour script in target.GetComponents<MonoBehaviour>())
         {
             MethodInfo m = script.GetType().GetMethod(method, BindingFlags.Public | BindingFlags.Instance, Type.EmptyTypes);
@@ -68,9 +81,11 @@ public static class Program
 
     static void Screen()
     {
-        var texts = UnityEngine.Object.FindObjectsOfType<Text>().Where(t => t.enabled);
+        var texts = UnityEngine.Object.FindObjectsOfType<Text>().Where(t => t.enabled).Select(t => t.name + "=" + t.text);
+        var images = UnityEngine.Object.FindObjectsOfType<Image>().Where(i => i.enabled).GroupBy(i => i.name).Select(g => g.Key + (g.Count() > 1 ? " x" + g.Count() : ""));
+        var painted = UnityEngine.Object.FindObjectsOfType<MeshRenderer>().Where(r => r.enabled && !r.material.color.Equals(Color.white)).Select(r => r.name + " painted " + r.material.color);
         Transform car = GameObject.Find("player")?.transform;
-        string view = car == null ? "" : " | player at " + car.position + " facing " + car.forward;
-        Console.WriteLine("[scene " + SceneManager.GetActiveScene().buildIndex + "] " + string.Join(" | ", texts.Select(t => t.name + "=" + t.text)) + view);
+        var view = car == null ? new string[0] : new[] { "player at " + car.position + " facing " + car.forward };
+        Console.WriteLine("[scene " + SceneManager.GetActiveScene().buildIndex + "] " + string.Join(" | ", texts.Append("shown: " + string.Join(", ", images)).Concat(painted).Concat(view)));
     }
 }
