@@ -12,9 +12,9 @@ using UnityEngine.UI;
 ///   slider NAME VALUE     drag NAME X Y         what a finger does to a slider or a UI object
 ///   net off|on            fill unity|admob|applovin on|off   the network and the ad networks
 ///   frames N              quit
-/// Every command but frames runs one frame; after each, the text of every active Text is shown,
-/// the names of the images that show, the colour of painted meshes, and where the player's car is
-/// and which way it faces.
+/// Every command but frames runs one frame; after each, the text of every active Text and the
+/// value of every active Slider are shown, the names of the images that show, the colour of
+/// painted meshes, and where the player's car is and which way it faces.
 /// </summary>
 public static class Program
 {
@@ -81,7 +81,8 @@ public static class Program
 
     static void Screen()
     {
-        var texts = UnityEngine.Object.FindObjectsOfType<Text>().Where(t => t.enabled).Select(t => t.name + "=" + t.text);
+        var texts = UnityEngine.Object.FindObjectsOfType<Text>().Where(t => t.enabled).Select(t => t.name + "=" + t.text)
+            .Concat(UnityEngine.Object.FindObjectsOfType<Slider>().Select(s => s.name + "=" + s.value.ToString("0.##")));
         var images = UnityEngine.Object.FindObjectsOfType<Image>().Where(i => i.enabled).GroupBy(i => i.name).Select(g => g.Key + (g.Count() > 1 ? " x" + g.Count() : ""));
         var painted = UnityEngine.Object.FindObjectsOfType<MeshRenderer>().Where(r => r.enabled && !r.material.color.Equals(Color.white)).Select(r => r.name + " painted " + r.material.color);
         Transform car = GameObject.Find("player")?.transform;

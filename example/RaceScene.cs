@@ -1,17 +1,22 @@
+using System.Linq;
 using UnityEngine;
 using UnityEngine.AI;
 using UnityEngine.UI;
 using static Scenes;
 
 /// <summary>
-/// Scenes 2 and up, a race on a straight road: "level_manager" with the race, coin, ad and traffic
-/// scripts, the eight player cars, the chase camera, a chaser to ram, a nitro pickup and the HUD
-/// with its panels. Traffic runs in three lanes 4.5 apart; the player starts in the middle one.
+/// Scenes 2 and up, scene 2 + 9 x difficulty + stage, a race on a straight road: "level_manager"
+/// with the race, coin, ad and traffic scripts, the eight player cars, the chase camera, a nitro
+/// pickup and the HUD with its panels. Traffic runs in three lanes 4.5 apart; the player starts in
+/// the middle one. The stage picks the race type: 0, 4 and 8 a chaser to ram, 1 and 5 traffic to
+/// destroy, 2 and 6 runners to beat to the finish line, 3 and 7 a speed challenge won by near
+/// misses. Stages 4 and 8 of each difficulty unlock a car, cars 1 to 6 in turn.
 /// </summary>
 public static class RaceScene
 {
-    public static destruction_race_ui_manager Build()
+    public static destruction_race_ui_manager Build(int scene)
     {
+        int difficulty = (scene - 2) / 9, stage = (scene - 2) % 9;
         GameObject invisible = Make("invisible_obj");
         GameObject look = Make("look_point", invisible);
         look.transform.localPosition = new Vector3(0, 1, 10);
@@ -34,15 +39,13 @@ public static class RaceScene
         level.AddComponent<AdScript>();
         var traffic = level.AddComponent<traffic_creater_straight_Ai_script>();
         race.player_vehicles = PlayerVehicles();
-        race.cars_to_near_miss = 10;
-        race.runner = Chaser();
-        race.destroyable_traffic = DestroyableTraffic();
         traffic.traffic = Traffic();
         traffic.road_patch = RoadPatch();
         traffic.no_of_lanes = 3;
         traffic.initial_x = -4.5f;
+        race.car_unlock_race = stage % 4 == 0 && stage > 0;
+        race.index_of_car_to_unlock = 1 + 2 * difficulty + stage / 8;
 
-        GameObject chaser = Object.Instantiate(race.runner, new Vector3(0, 0.5f, 60), Quaternion.identity);
         race.nitro = Make("nitro_pickup", null, null, typeof(BoxCollider), typeof(pickup_creater)).AsPrefab();
         Object.Instantiate(race.nitro, new Vector3(0, 0.5f, 150), Quaternion.identity);
 
@@ -51,18 +54,53 @@ public static class RaceScene
         Label("coins", canvas, 1200, 680, "0");
         Label("minutes", canvas, 600, 680);
         Label("seconds", canvas, 680, 680);
-        Label("cars_near_missed", canvas, 100, 680, "0");
-        Label("cars_destroyed", canvas, 100, 640, "0");
-        Label("total_cars_to_destroy", canvas, 160, 640);
         GameObject lives = Ui("life_bar_player", canvas, 100, 600);
         for (int i = 0; i < 3; i++) Ui("life_" + i, lives, 60 + 40 * i, 600, typeof(Image));
-        GameObject chaser_lives = Ui("chaser_life", Ui("chaser_life_panel", canvas, 1100, 600), 1100, 600);
-        var bars = new GameObject[3];
-        for (int i = 0; i < 3; i++) bars[i] = Ui("chaser_life_" + i, chaser_lives, 1060 + 40 * i, 600, typeof(Image));
-        chaser.GetComponent<near_miss_check>().life_bar = bars;
         Ui("nitro_bar", canvas, 1200, 360, typeof(Slider));
-        race.time_dis = Ui("time_dis", canvas, 640, 500);
-        Label("time_dis_count", race.time_dis, 640, 500);
+        Ui("settings_button", canvas, 1200, 500);
+        if (stage % 4 == 0)
+        {
+            race.runner = Chaser();
+            Object.Instantiate(race.runner, new Vector3(0, 0.5f, 60), Quaternion.identity);
+            Label("cars_destroyed", canvas, 100, 640, "0");
+            Label("total_cars_to_destroy", canvas, 160, 640);
+            Label("distance_t", canvas, 640, 600);
+            race.time_dis = Ui("time_dis", canvas, 640, 500);
+            Label("time_dis_count", race.time_dis, 640, 500);
+        }
+        else if (stage % 4 == 1)
+        {
+            race.destroy_traffic_scene = true;
+            race.destroyable_traffic = DestroyableTraffic();
+            Label("traffic_destroyed", canvas, 100, 560, "0");
+            Label("traffic_to_destroy", canvas, 160, 560, race.traffic_to_destroy.ToString());
+        }
+        else if (stage % 4 == 2)
+        {
+            // The runners are chasers, counted for the places, in a group tagged "runner", whose
+            // tag the finish line reads from the root of what crosses it.
+            GameObject runners = Make("runners", null, "runner"), runner = Chaser();
+            for (int i = 0; i < 2; i++)
+            {
+                GameObject car = Object.Instantiate(runner, new Vector3(9 * i - 4.5f, 0.5f, 30 + 30 * i), Quaternion.identity);
+                car.transform.SetParent(runners.transform);
+                car.GetComponent<NavMeshAgent>().speed = 22 + 4 * i;
+                Ui("runner_indicator_" + i, canvas, 640, 690 - 20 * i, typeof(Slider)).tag = "runner_indicator";
+            }
+            Ui("race_completion_indicator", canvas, 640, 650, typeof(Slider));
+            Label("total_positions", canvas, 700, 620);
+            Label("position_number", canvas, 660, 620);
+            GameObject line = Make("finish_line", null, "finish_line", typeof(BoxCollider), typeof(near_miss_check));
+            line.GetComponent<BoxCollider>().isTrigger = true;
+            line.transform.position = new Vector3(0, 0.5f, race.total_distance_race);
+            line.transform.localScale = new Vector3(20, 4, 1);
+        }
+        else
+        {
+            Ui("speed_knob", canvas, 640, 60, typeof(Slider));
+            Label("maintain_speed", Ui("speed_hint", canvas, 640, 400), 640, 400);
+            Label("cars_near_missed", canvas, 100, 680, "0");
+        }
 
         Panel("initial_ui", canvas, true);
         GameObject countdown = Ui("countdown", canvas, 640, 800, typeof(initial_ui_movements));
@@ -180,7 +218,7 @@ public static class RaceScene
     }
 
     /// <summary>The chaser to ram: it runs ahead on its agent, records its path and carries its
-    /// indicator, wreck camera and debris box.</summary>
+    /// indicator, its life bars, wreck camera and debris box.</summary>
     static GameObject Chaser()
     {
         GameObject chaser = Make("chaser", null, "chaser", typeof(Rigidbody), typeof(BoxCollider), typeof(NavMeshAgent), typeof(straight_chase_car_Ai), typeof(near_miss_check), typeof(scaling_sprite)).AsPrefab();
@@ -188,6 +226,9 @@ public static class RaceScene
         chaser.GetComponent<NavMeshAgent>().speed = 20;
         chaser.GetComponent<straight_chase_car_Ai>().record_pos = true;
         Make("indicator", chaser);
+        GameObject bars = Make("chaser_life", Make("chaser_life_panel", chaser, null, typeof(RectTransform)), null, typeof(RectTransform));
+        bars.transform.localPosition = new Vector3(0, 3, 0);
+        chaser.GetComponent<near_miss_check>().life_bar = Enumerable.Range(0, 3).Select(i => Make("chaser_life_" + i, bars, null, typeof(RectTransform), typeof(Image))).ToArray();
         GameObject wreck_cam = Make("camera", chaser, null, typeof(Camera), typeof(standing_lookat_cam));
         wreck_cam.GetComponent<standing_lookat_cam>().target = chaser;
         wreck_cam.SetActive(false);

@@ -14,7 +14,7 @@ public static class Scenes
     {
         if (scene.buildIndex == 0) MenuScene.Build();
         else if (scene.buildIndex == 1) GarageScene.Build();
-        else RaceScene.Build();
+        else RaceScene.Build(scene.buildIndex);
     }
 
     public static GameObject Make(string name, GameObject parent = null, string tag = null, params Type[] components)

@@ -48,11 +48,12 @@ public abstract class GameTest : IDisposable
         Serializer.Save(save_path, s);
     }
 
-    /// <summary>Race scene 2 on the default save, after start_race and the countdown.</summary>
-    protected static destruction_race_ui_manager started_race(Action extra = null)
+    /// <summary>A race scene (2, the chaser race, unless told) on the default save, after start_race
+    /// and the countdown.</summary>
+    protected static destruction_race_ui_manager started_race(int scene = 2, Action extra = null)
     {
         default_save();
-        load(2, extra);
+        load(scene, extra);
         var race = find<destruction_race_ui_manager>("level_manager");
         race.start_race();
         Engine.RunFrames(220);

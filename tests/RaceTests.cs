@@ -144,7 +144,7 @@ public class RaceTests : GameTest
     [Fact]
     public void J16_passing_close_to_a_car_counts_a_near_miss_and_pays_a_coin_that_flies_to_the_counter()
     {
-        started_race();
+        started_race(5);
         traffic_straight_ai car = parked(4.5f);
         car.transform.position = player.transform.position + new Vector3(4.5f, 0, 3);
         player.GetComponent<Rigidbody>().velocity = Vector3.forward * 20;
@@ -162,7 +162,7 @@ public class RaceTests : GameTest
     [Fact]
     public void J16_no_coin_after_a_hit_or_without_3_more_speed_and_the_target_count_wins()
     {
-        var race = started_race();
+        var race = started_race(5);
         race.cars_to_near_miss = 3;
         traffic_straight_ai hit_car = parked(0), slow_car = parked(4.5f), last_car = parked(-4.5f);
         player.GetComponent<Rigidbody>().velocity = Vector3.forward * 20;
@@ -245,26 +245,32 @@ public class RaceTests : GameTest
     }
 
     [Fact]
-    public void J18_each_ram_hides_a_chaser_bar_and_the_last_wrecks_it_counts_it_and_brings_a_new_runner()
+    public void J18_each_ram_hides_a_bar_of_the_runner_the_last_wrecks_it_and_wrecking_cars_to_destroy_runners_in_turn_wins()
     {
-        started_race();
-        GameObject chaser = GameObject.FindGameObjectWithTag("chaser"), cam = GameObject.Find("Main Camera");
-        for (int ram = 0; ram < 3; ram++)
+        var race = started_race();
+        race.cars_to_destroy = 2;
+        GameObject cam = GameObject.Find("Main Camera");
+        for (int wreck = 1; wreck <= 2; wreck++)
         {
-            player.transform.position = chaser.transform.position;
-            Engine.Frame();
-            player.transform.position = chaser.transform.position - Vector3.forward * 20;
-            Assert.False(shown("chaser_life_" + ram));
-            Engine.RunFrames(ram < 2 ? 110 : 1);
+            GameObject chaser = GameObject.FindGameObjectWithTag("chaser");
+            for (int ram = 0; ram < 3; ram++)
+            {
+                player.transform.position = chaser.transform.position;
+                Engine.Frame();
+                player.transform.position = chaser.transform.position - Vector3.forward * 20;
+                Assert.False(shown("chaser_life_" + ram));
+                Engine.RunFrames(ram < 2 ? 110 : 1);
+            }
+            Assert.Equal(wreck.ToString(), text("cars_destroyed"));
+            Assert.False(cam.activeSelf);
+            Assert.True(shown("camera"));
+            Assert.Null(GameObject.Find("evora_box").transform.parent);
+            Assert.False(race.won);
+            Engine.RunFrames(160);
+            Assert.Equal(wreck == 1, chaser == null);
         }
-        Assert.Equal("1", text("cars_destroyed"));
-        Assert.False(cam.activeSelf);
-        Assert.True(shown("camera"));
-        Assert.Null(GameObject.Find("evora_box").transform.parent);
-        Engine.RunFrames(160);
-        Assert.True(chaser == null);
-        Assert.True(cam.activeSelf);
-        Assert.NotNull(GameObject.FindGameObjectWithTag("chaser"));
+        Assert.True(race.won);
+        Assert.Null(GameObject.Find("chaser(Clone)(Clone)"));
     }
 
     [Theory]
@@ -272,7 +278,7 @@ public class RaceTests : GameTest
     [InlineData(-150, true)]
     public void J18_a_gap_past_dis_after_countdown_start_counts_down_to_a_loss_behind_or_a_win_ahead(float gap, bool win)
     {
-        var race = started_race(() => Label("distance_t", GameObject.Find("canvas"), 640, 600));
+        var race = started_race();
         GameObject chaser = GameObject.FindGameObjectWithTag("chaser");
         chaser.GetComponent<UnityEngine.AI.NavMeshAgent>().isStopped = true;
         chaser.transform.position = new Vector3(0, 0.5f, player.transform.position.z + gap);
@@ -286,32 +292,12 @@ public class RaceTests : GameTest
         Assert.Equal(!win, race.time_passed);
     }
 
-    [Fact]
-    public void J18_destroying_cars_to_destroy_chasers_wins_two_seconds_later()
-    {
-        var race = started_race();
-        race.cars_to_destroy = 1;
-        GameObject chaser = GameObject.FindGameObjectWithTag("chaser");
-        chaser.GetComponent<near_miss_check>().life = 1;
-        player.transform.position = chaser.transform.position;
-        Engine.RunFrames(99);
-        Assert.False(race.won);
-        Engine.RunFrames(3);
-        Assert.True(race.won);
-    }
-
-    static void destroy_traffic_scene()
-    {
-        find<destruction_race_ui_manager>("level_manager").destroy_traffic_scene = true;
-        find<destruction_race_ui_manager>("level_manager").traffic_to_destroy = 2;
-        Label("traffic_destroyed", GameObject.Find("canvas"), 100, 560, "0");
-        Label("traffic_to_destroy", GameObject.Find("canvas"), 160, 560, "2");
-    }
 
     [Fact]
     public void J19_touching_a_destroyable_car_swaps_in_a_wreck_counts_it_and_the_target_wins()
     {
-        var race = started_race(destroy_traffic_scene);
+        var race = started_race(3);
+        race.traffic_to_destroy = 2;
         traffic_straight_ai[] marked = Object.FindObjectsOfType<traffic_straight_ai>().Where(c => c.destroyable).ToArray();
         Assert.InRange(marked.Length, 1, 29);
         Assert.All(marked, c => Assert.True(c.transform.Find("destroyable_marker").gameObject.activeSelf));
@@ -335,7 +321,8 @@ public class RaceTests : GameTest
     [InlineData(1, false)]
     public void J19_at_time_out_enough_destroyed_wins_and_too_few_ends_on_time(int destroyed, bool win)
     {
-        var race = started_race(destroy_traffic_scene);
+        var race = started_race(3);
+        race.traffic_to_destroy = 2;
         race.traffic_destroyed_t = destroyed;
         race.minutes_m = 0;
         race.seconds_s = 1;
@@ -344,31 +331,20 @@ public class RaceTests : GameTest
         Assert.Equal(!win, race.time_passed);
     }
 
-    static void runner_race()
-    {
-        GameObject canvas = GameObject.Find("canvas");
-        Ui("runner_indicator", canvas, 640, 650, typeof(Slider)).tag = "runner_indicator";
-        Label("total_positions", canvas, 700, 620);
-        Label("position_number", canvas, 660, 620);
-        GameObject line = Make("finish_line", null, "finish_line", typeof(BoxCollider), typeof(near_miss_check));
-        line.GetComponent<BoxCollider>().isTrigger = true;
-        line.transform.position = new Vector3(0, 0.5f, 2000);
-        line.transform.localScale = new Vector3(20, 4, 1);
-    }
-
     [Fact]
     public void J20_the_indicators_show_the_runners_progress_and_place_and_the_finish_line_wins()
     {
-        var race = started_race(runner_race);
-        GameObject chaser = GameObject.FindGameObjectWithTag("chaser");
-        Assert.Equal("2", text("total_positions"));
-        Assert.Equal("2", text("position_number"));
-        Assert.Equal(chaser.transform.position.z / 2000, find<Slider>("runner_indicator").value, 2);
+        var race = started_race(4);
+        GameObject[] runners = GameObject.FindGameObjectsWithTag("chaser");
+        Slider[] indicators = GameObject.FindGameObjectsWithTag("runner_indicator").Select(i => i.GetComponent<Slider>()).ToArray();
+        Assert.Equal("3", text("total_positions"));
+        Assert.Equal("3", text("position_number"));
+        Assert.Equal(runners.Select(r => r.transform.position.z / 2000), indicators.Select(i => i.value));
         Assert.False(shown("chaser_life_panel"));
 
-        player.transform.position = chaser.transform.position + Vector3.forward * 30;
+        player.transform.position = runners[0].transform.position + new Vector3(-5, 0, 10);
         Engine.Frame();
-        Assert.Equal("1", text("position_number"));
+        Assert.Equal("2", text("position_number"));
         player.transform.position = new Vector3(0, 0.5f, 2000);
         Engine.Frame();
         Assert.True(race.won);
@@ -377,9 +353,8 @@ public class RaceTests : GameTest
     [Fact]
     public void J20_a_runner_over_the_finish_line_ends_the_race_on_time()
     {
-        var race = started_race(runner_race);
-        GameObject runner = Make("runner_car", null, "runner", typeof(Rigidbody), typeof(BoxCollider));
-        runner.transform.position = new Vector3(0, 0.5f, 2000);
+        var race = started_race(4);
+        GameObject.FindGameObjectWithTag("chaser").transform.position = new Vector3(0, 0.5f, 2000);
         Engine.Frame();
         Assert.True(race.time_passed && race.paused);
         Assert.False(race.won);
@@ -388,11 +363,7 @@ public class RaceTests : GameTest
     [Fact]
     public void J21_outside_the_speed_band_after_the_grace_period_the_hint_shows_and_then_the_car_is_destroyed()
     {
-        var race = started_race(() =>
-        {
-            Ui("speed_knob", GameObject.Find("canvas"), 640, 60, typeof(Slider));
-            Label("maintain_speed", Ui("speed_hint", GameObject.Find("canvas"), 640, 400), 640, 400);
-        });
+        var race = started_race(5);
         race.maximum_speed = 0.3f;
         GameObject car = player;
         car.transform.position = new Vector3(30, 0.5f, 0);
@@ -463,8 +434,7 @@ public class RaceTests : GameTest
     public void J24_a_win_shows_stars_and_counts_the_coins_and_next_race_saves_them_and_opens_the_next_stage()
     {
         static_class.next_dificulty = 0;
-        var race = started_race();
-        race.car_unlock_race = true;
+        var race = started_race(6);
         find<inc_coins>("level_manager").add_coins(10);
         race.race_won();
         Engine.RunFrames(40);
@@ -491,7 +461,7 @@ public class RaceTests : GameTest
     [InlineData(390, "1x", 1)]
     public void J24_stars_go_by_the_share_of_time_used(int frames, string multiplier, int stars)
     {
-        var race = started_race(() =>
+        var race = started_race(extra: () =>
         {
             find<destruction_race_ui_manager>("level_manager").minutes_m = 0;
             find<destruction_race_ui_manager>("level_manager").seconds_s = 10;
