@@ -14,10 +14,10 @@ using UnityEngine.UI;
 /// </summary>
 public static class Program
 {
-    public static void Main()
+    public static void Main(string[] args)
     {
         SceneManager.sceneLoaded += Scenes.Load;
-        SceneManager.LoadScene(0);
+        SceneManager.LoadScene(args.Length > 0 && args[0] == "puzzle" ? (args.Length > 1 && args[1] == "2" ? 30 : 29) : 0);
         Engine.Frame();
         Screen();
         string line;

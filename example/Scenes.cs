@@ -6,7 +6,7 @@ using UnityEngine.UI;
 
 /// <summary>
 /// The engine's part: on each scene load, builds that scene's objects in code, as the designer
-/// placed them. Scene 0 is the stage menu, 1 the garage, 2 and up the races.
+/// placed them. Scene 0 is the stage menu, 1 the garage, 2 to 28 the races, 29 and 30 the road puzzle.
 /// </summary>
 public static class Scenes
 {
@@ -14,6 +14,7 @@ public static class Scenes
     {
         if (scene.buildIndex == 0) MenuScene.Build();
         else if (scene.buildIndex == 1) GarageScene.Build();
+        else if (scene.buildIndex > 28) PuzzleScene.Build(scene.buildIndex);
         else RaceScene.Build();
     }
 
