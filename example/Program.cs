@@ -11,17 +11,19 @@ using UnityEngine.UI;
 ///   key KEYCODE down|up   mouse X Y down|up   touch X Y   untouch
 ///   slider NAME VALUE     drag NAME X Y         what a finger does to a slider or a UI object
 ///   net off|on            fill unity|admob|applovin on|off   the network and the ad networks
+///   look NAME             where the named objects are and which way they face
 ///   frames N              quit
-/// Every command but frames runs one frame; after each, the text of every active Text and the
-/// value of every active Slider are shown, the names of the images that show, the colour of
-/// painted meshes, and where the player's car is and which way it faces.
+/// Every command but frames and look runs one frame; after each, the text of every active Text
+/// and the value of every active Slider are shown, the names of the images that show, the colour
+/// of painted meshes, and where the player's car is and which way it faces. It starts in scene 0,
+/// or with the argument puzzle (puzzle 2) in the road puzzle's scene 29 (30).
 /// </summary>
 public static class Program
 {
-    public static void Main()
+    public static void Main(string[] args)
     {
         SceneManager.sceneLoaded += Scenes.Load;
-        SceneManager.LoadScene(0);
+        SceneManager.LoadScene(args.Length > 0 && args[0] == "puzzle" ? (args.Length > 1 && args[1] == "2" ? 30 : 29) : 0);
         Engine.Frame();
         Screen();
         string line;
@@ -48,6 +50,7 @@ public static class Program
                 else if (w[0] == "fill" && w[1] == "unity") UnityEngine.Advertisements.Advertisement.fill = On(w[2]);
                 else if (w[0] == "fill" && w[1] == "admob") GoogleMobileAds.Api.MobileAds.fill = On(w[2]);
                 else if (w[0] == "fill" && w[1] == "applovin") AppLovin.fill = On(w[2]);
+                else if (w[0] == "look") frames = Look(w[1]);
                 else if (w[0] == "frames") frames = int.Parse(w[1]);
                 else throw new ArgumentException("unknown command");
             }
@@ -59,6 +62,14 @@ public static class Program
             Engine.RunFrames(frames);
             Screen();
         }
+    }
+
+    /// <summary>What a look at the named objects shows: where each is and which way it faces.</summary>
+    static int Look(string objectName)
+    {
+        foreach (Transform t in UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.name == objectName))
+            Console.WriteLine(objectName + " at " + t.position + " facing " + t.forward);
+        return 0;
     }
 
     static GameObject Named(string objectName) => GameObject.Find(objectName) ?? throw new ArgumentException("no active object " + objectName);
@@ -87,6 +98,6 @@ public static class Program
         var painted = UnityEngine.Object.FindObjectsOfType<MeshRenderer>().Where(r => r.enabled && !r.material.color.Equals(Color.white)).Select(r => r.name + " painted " + r.material.color);
         Transform car = GameObject.Find("player")?.transform;
         var view = car == null ? new string[0] : new[] { "player at " + car.position + " facing " + car.forward };
-        Console.WriteLine("[scene " + SceneManager.GetActiveScene().buildIndex + "] " + string.Join(" | ", texts.Append("shown: " + string.Join(", ", images)).Concat(painted).Concat(view)));
+        Console.WriteLine("[scene " + SceneManager.GetActiveScene().buildIndex + "] " + string.Join(" | ", texts.Concat(images.Any() ? new[] { "shown: " + string.Join(", ", images) } : new string[0]).Concat(painted).Concat(view)));
     }
 }
