@@ -162,6 +162,7 @@ public static class RaceScene
             car.GetComponent<car_controller_2>().acceleration = 1000;
             car.GetComponent<player_nitor_and_speed_limit>().nitro_force = 1000000;
             foreach (string part in new[] { "model_" + i, "boost_particles", "back_lights", "particle" }) Make(part, car);
+            Make("back_tyre", car, null, typeof(back_tyre_movements));
             car.transform.Find("particle").gameObject.SetActive(false);
             car.SetActive(false);
         }

@@ -213,6 +213,7 @@ public class DrivingTests : GameTest
         Assert.True(front.Find("tyre").localEulerAngles.x > 30);
         Assert.Equal(10000, front.GetComponent<WheelCollider>().suspensionSpring.spring, 1);
         Assert.Equal(1600, front.GetComponent<WheelCollider>().suspensionSpring.damper, 1);
+        Assert.Equal(100 * 9.81f / (0.5f * 10000), front.GetComponent<WheelCollider>().suspensionDistance, 4);
 
         drive.check_ground();
         Assert.True(drive.life_bar.transform.GetChild(2).gameObject.activeSelf);

@@ -53,6 +53,10 @@ public class RaceTests : GameTest
         Assert.Equal(new[] { "3", "2", "1", "0" }, numbers.Take(4));
         Assert.False(race.paused || player.GetComponent<Rigidbody>().isKinematic);
         Assert.True(player.GetComponent<Rigidbody>().velocity.magnitude < 1);
+        Transform tyre = player.transform.Find("back_tyre");
+        Assert.Equal(1, tyre.up.y, 4);
+        Engine.RunFrames(5);
+        Assert.True(tyre.up.y < 0.99f);
         Assert.False(shown("countdown") || shown("initial_ui"));
     }
 
