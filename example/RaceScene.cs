@@ -159,6 +159,8 @@ public static class RaceScene
             car.transform.localPosition = Vector3.zero;
             car.transform.localScale = new Vector3(2, 1, 4);
             car.GetComponent<Rigidbody>().mass = 1000;
+            // The designer's angular drag: a released touch turn dies out within about a second.
+            car.GetComponent<Rigidbody>().angularDrag = 4;
             car.GetComponent<car_controller_2>().acceleration = 1000;
             car.GetComponent<player_nitor_and_speed_limit>().nitro_force = 1000000;
             foreach (string part in new[] { "model_" + i, "boost_particles", "back_lights", "particle" }) Make(part, car);

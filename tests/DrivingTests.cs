@@ -40,7 +40,7 @@ public class DrivingTests : GameTest
     }
 
     [Fact]
-    public void J27_touch_brake_lights_the_back_lights_and_reverses_below_speed_1_and_the_side_buttons_turn()
+    public void J27_touch_brake_lights_the_back_lights_and_reverses_below_speed_1_and_the_side_buttons_turn_until_released()
     {
         started_race();
         GameObject car = GameObject.Find("player");
@@ -63,11 +63,15 @@ public class DrivingTests : GameTest
 
         Input.SetTouches(new Vector2(250, 100));
         Engine.RunFrames(50);
-        float right = car.transform.forward.x;
-        Assert.True(right > 0.2f);
+        Assert.True(car.transform.forward.x > 0.05f);
+        Input.SetTouches();
+        Engine.RunFrames(50);
+        float released = car.transform.forward.x;
+        Engine.RunFrames(50);
+        Assert.True(Mathf.Abs(car.transform.forward.x - released) < 0.01f, "a released turn stops");
         Input.SetTouches(new Vector2(100, 100));
-        Engine.RunFrames(150);
-        Assert.True(car.transform.forward.x < right - 0.2f);
+        Engine.RunFrames(50);
+        Assert.True(car.transform.forward.x < released - 0.05f);
     }
 
     [Fact]

@@ -16,7 +16,9 @@ namespace UnityEngine
         public float mass { get; set; } = 1;
         public bool isKinematic { get; set; }
         public Vector3 centerOfMass { get; set; }
-        /// <summary>Radians a second, at most 7, slowed by an angular drag of 0.05, as Unity's defaults.</summary>
+        /// <summary>Slows the turn each step by this fraction a second; 0.05 by default, as in Unity.</summary>
+        public float angularDrag { get; set; } = 0.05f;
+        /// <summary>Radians a second, at most 7, as Unity's default.</summary>
         internal Vector3 angularVelocity;
         public void AddForce(Vector3 force) => AddForce(force, ForceMode.Force);
         /// <summary>Changes velocity by force / mass over one step; a kinematic body takes no force.</summary>
@@ -154,7 +156,7 @@ namespace UnityEngine
             {
                 if (body.isKinematic) continue;
                 body.transform.position += body.velocity * Time.deltaTime;
-                body.angularVelocity *= 1 - 0.05f * Time.deltaTime;
+                body.angularVelocity *= Math.Max(0, 1 - body.angularDrag * Time.deltaTime);
                 Vector3 w = body.angularVelocity;
                 if (w.magnitude > 0) body.transform.rotation = Quaternion.AngleAxis(w.magnitude * Time.deltaTime * Mathf.Rad2Deg, w) * body.transform.rotation;
             }
