@@ -38,7 +38,7 @@ public static class RaceScene
         level.AddComponent<inc_coins>();
         level.AddComponent<AdScript>();
         var traffic = level.AddComponent<traffic_creater_straight_Ai_script>();
-        race.player_vehicles = PlayerVehicles();
+        race.player_vehicles = PlayerVehicles(stage % 4 == 3 ? 89.62f : 40);
         traffic.traffic = Traffic();
         traffic.road_patch = RoadPatch();
         traffic.no_of_lanes = 3;
@@ -148,8 +148,9 @@ public static class RaceScene
     static void Counter(string name, GameObject parent, float y, digits_inc_script.type_of_text type) =>
         Ui(name, parent, 640, y, typeof(Text), typeof(digits_inc_script)).GetComponent<digits_inc_script>().text_type = type;
 
-    /// <summary>Eight cars named and tagged "player", all hidden; the race shows the selected one.</summary>
-    static GameObject PlayerVehicles()
+    /// <summary>Eight cars named and tagged "player", all hidden; the race shows the selected one. Their
+    /// speed cap is 40, but in the speed challenge 89.62, where its knob (speed / 89.62) is full.</summary>
+    static GameObject PlayerVehicles(float max_speed)
     {
         GameObject vehicles = Make("player_vehicles").AsPrefab();
         vehicles.transform.position = new Vector3(0, 0.5f, -20);
@@ -163,6 +164,7 @@ public static class RaceScene
             car.GetComponent<Rigidbody>().angularDrag = 4;
             car.GetComponent<car_controller_2>().acceleration = 1000;
             car.GetComponent<player_nitor_and_speed_limit>().nitro_force = 1000000;
+            car.GetComponent<player_nitor_and_speed_limit>().max_speed = max_speed;
             foreach (string part in new[] { "model_" + i, "boost_particles", "back_lights", "particle" }) Make(part, car);
             Make("back_tyre", car, null, typeof(back_tyre_movements));
             car.transform.Find("particle").gameObject.SetActive(false);

@@ -368,18 +368,28 @@ public class RaceTests : GameTest
     public void J21_outside_the_speed_band_after_the_grace_period_the_hint_shows_and_then_the_car_is_destroyed()
     {
         var race = started_race(5);
-        race.maximum_speed = 0.3f;
         GameObject car = player;
+        car.GetComponent<car_controller_2>().moblie = false;
         car.transform.position = new Vector3(30, 0.5f, 0);
+        Slider knob = find<Slider>("speed_knob");
         Engine.RunFrames(200);
         Assert.Equal("SPEED UP", text("maintain_speed"));
-        car.GetComponent<Rigidbody>().velocity = Vector3.forward * 35;
-        Engine.Frame();
-        Assert.Equal(35 / 89.62f, find<Slider>("speed_knob").value, 3);
+        Input.SetKey(KeyCode.W, true);
+        Engine.RunFrames(170);
+        Assert.Equal(car.GetComponent<Rigidbody>().velocity.magnitude / 89.62f, knob.value, 3);
+        Assert.True(knob.value > race.maximum_speed);
         Assert.Equal("BRAKE", text("maintain_speed"));
-        Engine.RunFrames(100);
+        Input.SetKey(KeyCode.W, false);
+        Input.SetKey(KeyCode.S, true);
+        Engine.RunFrames(25);
+        Input.SetKey(KeyCode.S, false);
+        Engine.Frame();
+        Assert.InRange(knob.value, race.minimum_speed, race.maximum_speed);
+        Assert.False(shown("speed_hint"));
+        Input.SetKey(KeyCode.W, true);
+        Engine.RunFrames(200);
         Assert.False(race.paused);
-        Engine.RunFrames(100);
+        Engine.RunFrames(50);
         Assert.True(race.paused);
         Engine.RunFrames(40);
         Assert.False(car.activeSelf);
