@@ -242,7 +242,7 @@ public class AdScript : MonoBehaviour
 
     /// <summary>
     /// Handlers are added every time this runs, so calling it again makes each event fire its
-    /// handler more than once.
+    /// handler more than once. OnDestroy removes them from the instance, which outlives the scene.
     /// </summary>
     public void reward_video()
     {
@@ -253,6 +253,18 @@ public class AdScript : MonoBehaviour
         rw.OnAdFailedToLoad += on_reward_f;
         rw.OnAdCompleted += on_ad_complete_rw_admob;
         rw.OnAdClosed += on_skipped_rw_admob;
+    }
+
+    private void OnDestroy()
+    {
+        if (rw == null)
+        {
+            return;
+        }
+        rw.OnAdLoaded -= on_reward;
+        rw.OnAdFailedToLoad -= on_reward_f;
+        rw.OnAdCompleted -= on_ad_complete_rw_admob;
+        rw.OnAdClosed -= on_skipped_rw_admob;
     }
 
     private void on_reward(object obj, System.EventArgs args)

@@ -556,6 +556,22 @@ public class RaceTests : GameTest
     }
 
     [Fact]
+    public void J25_in_a_later_race_the_admob_reward_reaches_that_race()
+    {
+        Advertisement.fill = false;
+        started_race().retry_race();
+        Engine.RunFrames(2);
+        var race = find<destruction_race_ui_manager>("level_manager");
+        race.start_race();
+        Engine.RunFrames(220);
+        GameObject car = crash();
+        race.watch_video_ad();
+        Engine.RunFrames(200);
+        Assert.True(car.activeSelf && !race.paused);
+        Assert.True(shown("life_0"));
+    }
+
+    [Fact]
     public void J25_a_time_out_revive_adds_30_seconds()
     {
         var race = started_race();

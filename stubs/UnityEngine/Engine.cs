@@ -12,7 +12,7 @@ namespace UnityEngine
 {
     /// <summary>Host-facing: the engine's frame loop. A frame runs, in order: a pending scene load,
     /// ad answers due, Awake, Start, FixedUpdate, the physics step, mouse messages, Update,
-    /// coroutines, then destruction.</summary>
+    /// coroutines, then destruction (OnDestroy to each script that had its Awake).</summary>
     public static class Engine
     {
         internal static readonly List<GameObject> objects = new List<GameObject>();
@@ -123,6 +123,7 @@ namespace UnityEngine
             if (obj is GameObject g)
             {
                 foreach (Transform child in g.transform.children.ToList()) DestroyNow(child.gameObject);
+                foreach (MonoBehaviour m in g.components.OfType<MonoBehaviour>().Where(m => m.awoken).ToList()) Message(m, "OnDestroy");
                 foreach (Component c in g.components) { c.destroyed = true; (c as MonoBehaviour)?.routines.Clear(); }
                 g.transform.SetParentLocal(null);
                 g.destroyed = true;
@@ -131,6 +132,7 @@ namespace UnityEngine
             }
             else if (obj is Component c && !(c is Transform))
             {
+                if (c is MonoBehaviour m && m.awoken) Message(m, "OnDestroy");
                 c.destroyed = true;
                 (c as MonoBehaviour)?.routines.Clear();
                 c.gameObject.components.Remove(c);
