@@ -11,8 +11,9 @@ using UnityEngine.UI;
 ///   key KEYCODE down|up   mouse X Y down|up   touch X Y   untouch
 ///   slider NAME VALUE     drag NAME X Y         what a finger does to a slider or a UI object
 ///   net off|on            fill unity|admob|applovin on|off   the network and the ad networks
-///   look NAME             where the named objects are and which way they face
+///   look NAME             where the named objects are and which way they face (NAME: the rest of the line)
 ///   frames N              quit
+/// A # starts a comment that runs to the end of the line.
 /// Every command but frames and look runs one frame; after each, the text of every active Text
 /// and the value of every active Slider are shown, the names of the images that show, the colour
 /// of painted meshes, and where the player's car is and which way it faces. It starts in scene 0,
@@ -29,7 +30,7 @@ public static class Program
         string line;
         while ((line = Console.ReadLine()) != null)
         {
-            string[] w = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+            string[] w = line.Split('#')[0].Split(' ', StringSplitOptions.RemoveEmptyEntries);
             if (w.Length == 0) continue;
             if (w[0] == "quit") break;
             int frames = 1;
@@ -50,7 +51,7 @@ public static class Program
                 else if (w[0] == "fill" && w[1] == "unity") UnityEngine.Advertisements.Advertisement.fill = On(w[2]);
                 else if (w[0] == "fill" && w[1] == "admob") GoogleMobileAds.Api.MobileAds.fill = On(w[2]);
                 else if (w[0] == "fill" && w[1] == "applovin") AppLovin.fill = On(w[2]);
-                else if (w[0] == "look") frames = Look(w[1]);
+                else if (w[0] == "look") frames = Look(string.Join(" ", w.Skip(1)));
                 else if (w[0] == "frames") frames = int.Parse(w[1]);
                 else throw new ArgumentException("unknown command");
             }
