@@ -77,7 +77,10 @@ public class DrivingTests : GameTest
     [Fact]
     public void J27_tuning_buttons_clamp_turning_steering_and_brake_force()
     {
-        var car = Make("car", null, null, typeof(car_controller_2)).GetComponent<car_controller_2>();
+        default_save();
+        load(2);
+        Engine.Frame();
+        var car = find<car_controller_2>("player");
         for (int i = 0; i < 300; i++) { car.inc_turning_speed(); car.inc_steer_factor(); car.inc_brake_force(); }
         Assert.Equal(70, car.rotational_speed);
         Assert.Equal(5, car.steering_sensitivity_factor);

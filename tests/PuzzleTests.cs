@@ -15,10 +15,14 @@ public class PuzzleTests : GameTest
     }
 
     [Fact]
-    public void J34_a_click_turns_a_tile_and_the_car_counts_down_drives_steers_and_dies_over_a_block()
+    public void J34_a_click_turns_a_tile_or_the_image_A_turns_the_road_and_the_car_counts_down_drives_steers_and_dies_over_a_block()
     {
         load(30);
         Transform start = GameObject.Find("piece_0_0").transform;
+        var output = log();
+        click(266, 360);
+        Assert.Contains("pressed", output.ToString());
+        near(-Vector3.right, GameObject.Find("image").transform.up);
         click(640, 360);
         Assert.Equal(90, start.localEulerAngles.y, 2);
         click(640, 360);
@@ -35,10 +39,11 @@ public class PuzzleTests : GameTest
         Engine.RunFrames(80);
         Assert.False(car.digits.activeSelf);
         near(new Vector3(0, 0, 6), car.GetComponent<Rigidbody>().velocity);
-        var output = log();
+        output = log();
         Input.SetKey(KeyCode.A, true);
         Engine.RunFrames(50);
         Input.SetKey(KeyCode.A, false);
+        Assert.Equal(330, Object.FindObjectsOfType<rotate_the_road>().Single().transform.localEulerAngles.y, 1);
         Assert.DoesNotContain("die", output.ToString());
         Engine.RunFrames(20);
         Assert.Contains("die", output.ToString());

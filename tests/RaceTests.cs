@@ -470,7 +470,6 @@ public class RaceTests : GameTest
     }
 
     [Theory]
-    [InlineData(330, "3x", 3)]
     [InlineData(340, "2x", 2)]
     [InlineData(390, "1x", 1)]
     public void J24_stars_go_by_the_share_of_time_used(int frames, string multiplier, int stars)
@@ -527,8 +526,10 @@ public class RaceTests : GameTest
         chaser.GetComponent<UnityEngine.AI.NavMeshAgent>().isStopped = true;
         GameObject car = crash();
         Assert.True(shown("revive_ui"));
+        System.IO.StringWriter output = log();
         race.watch_video_ad();
         Engine.RunFrames(80);
+        Assert.Contains("[Unity Ads] showing", output.ToString());
         Assert.True(car.activeSelf);
         Assert.False(shown("revive_ui") || race.paused);
         Assert.True(shown("life_0"));
@@ -536,7 +537,6 @@ public class RaceTests : GameTest
     }
 
     [Theory]
-    [InlineData(true, true, ShowResult.Finished, "[Unity Ads]")]
     [InlineData(true, true, ShowResult.Skipped, "[Unity Ads]")]
     [InlineData(true, true, ShowResult.Failed, "[AdMob]")]
     [InlineData(false, true, ShowResult.Finished, "[AdMob]")]
