@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.AI;
 using UnityEngine.UI;
@@ -113,6 +114,36 @@ public class DrivingTests : GameTest
         Input.SetTouches(new Vector2(100, 181), new Vector2(400, 100));
         Engine.Frame();
         Assert.Equal(0, input.value);
+    }
+
+    [Fact]
+    public void J28_graphic_ray_finds_the_direction_tagged_element_under_a_touch_or_the_mouse()
+    {
+        GameObject canvas = Make("canvas", null, null, typeof(GraphicRaycaster), typeof(graphic_ray));
+        string[] tags = { "up", "down", "left", "right" };
+        foreach (var (t, i) in tags.Select((t, i) => (t, i))) Ui(t, canvas, 100 + 150 * i, 100, typeof(Image)).tag = t;
+        bool pressed() => (bool)typeof(graphic_ray).GetField("pressed", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(canvas.GetComponent<graphic_ray>());
+
+        for (int i = 0; i < 4; i++)
+        {
+            Input.SetTouches(new Vector2(100 + 150 * i, 100));
+            Engine.Frame();
+            Assert.True(pressed(), tags[i]);
+        }
+        Input.SetTouches(new Vector2(700, 100));
+        Engine.Frame();
+        Assert.False(pressed());
+
+        Input.SetTouches();
+        Input.SetMouseButton(0, true);
+        for (int i = 0; i < 4; i++)
+        {
+            var output = log();
+            Input.mousePosition = new Vector3(100 + 150 * i, 100, 0);
+            Engine.Frame();
+            Assert.Equal(i < 2, pressed());
+            Assert.Equal(i < 2 ? "" : tags[i], output.ToString().Replace("hel", "").Trim());
+        }
     }
 
     [Fact]
