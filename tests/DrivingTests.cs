@@ -121,7 +121,7 @@ public class DrivingTests : GameTest
     {
         GameObject canvas = Make("canvas", null, null, typeof(GraphicRaycaster), typeof(graphic_ray));
         string[] tags = { "up", "down", "left", "right" };
-        foreach (var (t, i) in tags.Select((t, i) => (t, i))) Ui(t, canvas, 100 + 150 * i, 100, typeof(Image)).tag = t;
+        for (int i = 0; i < 4; i++) Ui(tags[i], canvas, 100 + 150 * i, 100, typeof(Image)).tag = tags[i];
         bool pressed() => (bool)typeof(graphic_ray).GetField("pressed", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(canvas.GetComponent<graphic_ray>());
 
         for (int i = 0; i < 4; i++)
