@@ -1,5 +1,6 @@
 using System.IO;
 
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 
 using UnityEngine;
@@ -17,6 +18,8 @@ public class Serializer
                 {
                     // Get a binary serializer object
                     BinaryFormatter deserializer = new BinaryFormatter();
+                    // Only the type asked for is read back; any other type in the file fails the load
+                    deserializer.Binder = new only_type<T>();
                     // Deserialize the data
                     return deserializer.Deserialize(stream) as T;
                 }
@@ -39,6 +42,18 @@ public class Serializer
             BinaryFormatter serializer = new BinaryFormatter();
             // Serialize the data
             serializer.Serialize(stream, data);
+        }
+    }
+
+    class only_type<T> : SerializationBinder
+    {
+        public override System.Type BindToType(string assemblyName, string typeName)
+        {
+            if (typeName != typeof(T).FullName)
+            {
+                throw new SerializationException(typeName + " is not a " + typeof(T).Name);
+            }
+            return typeof(T);
         }
     }
 }
