@@ -119,7 +119,7 @@ public class destruction_race_ui_manager : MonoBehaviour
     void Start()
     {
 
-        l_d = Serializer.Load<save_game>(Application.persistentDataPath + "car_game.gd");
+        l_d = Serializer.Load<save_game>(Application.persistentDataPath + "/car_game.gd");
 
         Debug.Log(static_class.selected_difficulty + "selected_difficulty");
         Debug.Log(static_class.selected_scene + "selected_scene");
@@ -128,8 +128,8 @@ public class destruction_race_ui_manager : MonoBehaviour
         {
             l_d.played_without_ad++;
             l_d.played_with_out_rating++;
-            Serializer.Save<save_game>(Application.persistentDataPath + "car_game.gd", l_d);
-            l_d = Serializer.Load<save_game>(Application.persistentDataPath + "car_game.gd");
+            Serializer.Save<save_game>(Application.persistentDataPath + "/car_game.gd", l_d);
+            l_d = Serializer.Load<save_game>(Application.persistentDataPath + "/car_game.gd");
         }
         if (final_numbers != null)
         {
@@ -315,8 +315,8 @@ public class destruction_race_ui_manager : MonoBehaviour
         if (l_d != null)
         {
             l_d.played_without_ad = 0;
-            Serializer.Save<save_game>(Application.persistentDataPath + "car_game.gd", l_d);
-            l_d = Serializer.Load<save_game>(Application.persistentDataPath + "car_game.gd");
+            Serializer.Save<save_game>(Application.persistentDataPath + "/car_game.gd", l_d);
+            l_d = Serializer.Load<save_game>(Application.persistentDataPath + "/car_game.gd");
         }
     }
     public void retry_race()
@@ -325,7 +325,7 @@ public class destruction_race_ui_manager : MonoBehaviour
         if (l_d != null)
         {
             l_d.coins += GetComponent<inc_coins>().present_coins;
-            Serializer.Save<save_game>(Application.persistentDataPath + "car_game.gd", l_d);
+            Serializer.Save<save_game>(Application.persistentDataPath + "/car_game.gd", l_d);
         }
         sounds[5].PlayOneShot(sounds[5].clip);
     }
@@ -391,15 +391,15 @@ public class destruction_race_ui_manager : MonoBehaviour
 
                 // A won race adds final_coins_total. Any other exit adds present_coins.
                 l_d.coins += GetComponent<inc_coins>().final_coins_total;
-                Serializer.Save<save_game>(Application.persistentDataPath + "car_game.gd", l_d);
+                Serializer.Save<save_game>(Application.persistentDataPath + "/car_game.gd", l_d);
             }
             else
             {
                 static_class.selected_difficulty = static_class.next_dificulty;
                 static_class.selected_scene = static_class.next_race_index;
                 l_d.coins += GetComponent<inc_coins>().present_coins;
-                Serializer.Save<save_game>(Application.persistentDataPath + "car_game.gd", l_d);
-                l_d = Serializer.Load<save_game>(Application.persistentDataPath + "car_game.gd");
+                Serializer.Save<save_game>(Application.persistentDataPath + "/car_game.gd", l_d);
+                l_d = Serializer.Load<save_game>(Application.persistentDataPath + "/car_game.gd");
             }
         }
         sounds[5].PlayOneShot(sounds[5].clip);
@@ -435,7 +435,7 @@ public class destruction_race_ui_manager : MonoBehaviour
         {
 
             l_d.coins += GetComponent<inc_coins>().present_coins;
-            Serializer.Save<save_game>(Application.persistentDataPath + "car_game.gd", l_d);
+            Serializer.Save<save_game>(Application.persistentDataPath + "/car_game.gd", l_d);
         }
         sounds[5].PlayOneShot(sounds[5].clip);
     }
@@ -677,7 +677,7 @@ public class destruction_race_ui_manager : MonoBehaviour
             // frame.
             if (l_d != null)
             {
-                Serializer.Save<save_game>(Application.persistentDataPath + "car_game.gd", l_d);
+                Serializer.Save<save_game>(Application.persistentDataPath + "/car_game.gd", l_d);
                 if (l_d.played_without_ad > static_class.ad_after_n_turns)
                 {
                     show_rewarded_video(3);
@@ -692,8 +692,8 @@ public class destruction_race_ui_manager : MonoBehaviour
     {
         Debug.Log(l_d.one_time_ad + "before");
         l_d.one_time_ad = true;
-        Serializer.Save<save_game>(Application.persistentDataPath + "car_game.gd", l_d);
-        l_d = Serializer.Load<save_game>(Application.persistentDataPath + "car_game.gd");
+        Serializer.Save<save_game>(Application.persistentDataPath + "/car_game.gd", l_d);
+        l_d = Serializer.Load<save_game>(Application.persistentDataPath + "/car_game.gd");
         Debug.Log(l_d.one_time_ad + "after");
     }
     void check_ending()

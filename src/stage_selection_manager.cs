@@ -66,10 +66,9 @@ public class stage_selection_manager : MonoBehaviour
             index--;
         }
 
-        // The save path is persistentDataPath joined to the file name with no separator, so the
-        // file sits beside that folder, not inside it. Every save and load here must build the
+        // The save file sits inside persistentDataPath. Every save and load here must build the
         // path the same way or they will not meet.
-        l_d = Serializer.Load<save_game>(Application.persistentDataPath + "car_game.gd");
+        l_d = Serializer.Load<save_game>(Application.persistentDataPath + "/car_game.gd");
 
         if (l_d != null)
         {
@@ -109,10 +108,10 @@ public class stage_selection_manager : MonoBehaviour
 
             l_d.unlocked_stages[0, 0] = true;
 
-            Serializer.Save<save_game>(Application.persistentDataPath + "car_game.gd", l_d);
+            Serializer.Save<save_game>(Application.persistentDataPath + "/car_game.gd", l_d);
             // Reloading straight after saving means l_d is whatever the file really holds. If that
             // load comes back null, the branch further down is taken.
-            l_d = Serializer.Load<save_game>(Application.persistentDataPath + "car_game.gd"); ;
+            l_d = Serializer.Load<save_game>(Application.persistentDataPath + "/car_game.gd"); ;
         }
         if (l_d!=null)
         {
@@ -188,8 +187,8 @@ public class stage_selection_manager : MonoBehaviour
             }
 
             l_d.unlocked_stages[0, 0] = true;
-            Serializer.Save<save_game>(Application.persistentDataPath + "car_game.gd", l_d);
-            l_d = Serializer.Load<save_game>(Application.persistentDataPath + "car_game.gd"); ;
+            Serializer.Save<save_game>(Application.persistentDataPath + "/car_game.gd", l_d);
+            l_d = Serializer.Load<save_game>(Application.persistentDataPath + "/car_game.gd"); ;
 
         }
         loading_bar = GameObject.Find("loading_bar");
@@ -788,8 +787,8 @@ public class stage_selection_manager : MonoBehaviour
         }
 
         l_d.unlocked_stages[0, 0] = true;
-        Serializer.Save<save_game>(Application.persistentDataPath + "car_game.gd", l_d);
-        l_d = Serializer.Load<save_game>(Application.persistentDataPath + "car_game.gd"); ;
+        Serializer.Save<save_game>(Application.persistentDataPath + "/car_game.gd", l_d);
+        l_d = Serializer.Load<save_game>(Application.persistentDataPath + "/car_game.gd"); ;
     }
 
     /// <summary>
@@ -815,8 +814,8 @@ public class stage_selection_manager : MonoBehaviour
         if (l_d != null)
         {
             l_d.played_with_out_rating = 0;
-            Serializer.Save<save_game>(Application.persistentDataPath + "car_game.gd", l_d);
-            l_d = Serializer.Load<save_game>(Application.persistentDataPath + "car_game.gd"); ;
+            Serializer.Save<save_game>(Application.persistentDataPath + "/car_game.gd", l_d);
+            l_d = Serializer.Load<save_game>(Application.persistentDataPath + "/car_game.gd"); ;
         }
     }
 
@@ -832,8 +831,8 @@ public class stage_selection_manager : MonoBehaviour
             // The game counts as rated once the store opens. The prompt in Start never shows
             // again.
             l_d.rated = true;
-            Serializer.Save<save_game>(Application.persistentDataPath + "car_game.gd", l_d);
-            l_d = Serializer.Load<save_game>(Application.persistentDataPath + "car_game.gd"); ;
+            Serializer.Save<save_game>(Application.persistentDataPath + "/car_game.gd", l_d);
+            l_d = Serializer.Load<save_game>(Application.persistentDataPath + "/car_game.gd"); ;
             r_u_sure.SetActive(false);
             rate_us.SetActive(false);
         }

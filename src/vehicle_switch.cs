@@ -50,7 +50,7 @@ public class vehicle_switch : MonoBehaviour
         not_enough_money = GameObject.Find("not_enough_money");
         settings_p = GameObject.Find("settings_p");
         boss_not_defeated = GameObject.Find("boss_not_defeated");
-        l_d = Serializer.Load<save_game>(Application.persistentDataPath + "car_game.gd");
+        l_d = Serializer.Load<save_game>(Application.persistentDataPath + "/car_game.gd");
         // With no save loaded, index stays 0 and next, prev, drive, select and start_race do
         // nothing.
         if(l_d!=null)
@@ -279,8 +279,8 @@ public class vehicle_switch : MonoBehaviour
                 {
                     // Each save is followed by loading the same file, and l_d is replaced by the
                     // loaded object.
-                    Serializer.Save<save_game>(Application.persistentDataPath + "car_game.gd", l_d);
-                    l_d = Serializer.Load<save_game>(Application.persistentDataPath + "car_game.gd");
+                    Serializer.Save<save_game>(Application.persistentDataPath + "/car_game.gd", l_d);
+                    l_d = Serializer.Load<save_game>(Application.persistentDataPath + "/car_game.gd");
                     static_class.selected_car = l_d.car_selected;
                     StartCoroutine("back_to_garage");
 
@@ -351,8 +351,8 @@ public class vehicle_switch : MonoBehaviour
             // LoadSceneAsync does not switch scenes within this frame, so the save below finishes
             // before the scene changes.
             StartCoroutine("back_to_stage_selection_scene");
-            Serializer.Save<save_game>(Application.persistentDataPath + "car_game.gd", l_d);
-            l_d = Serializer.Load<save_game>(Application.persistentDataPath + "car_game.gd");
+            Serializer.Save<save_game>(Application.persistentDataPath + "/car_game.gd", l_d);
+            l_d = Serializer.Load<save_game>(Application.persistentDataPath + "/car_game.gd");
             sounds[5].PlayOneShot(sounds[5].clip);
         }
     }
@@ -412,8 +412,8 @@ public class vehicle_switch : MonoBehaviour
         }
 
         l_d.unlocked_stages[0, 0] = true;
-        Serializer.Save<save_game>(Application.persistentDataPath + "car_game.gd", l_d);
-        l_d = Serializer.Load<save_game>(Application.persistentDataPath + "car_game.gd");
+        Serializer.Save<save_game>(Application.persistentDataPath + "/car_game.gd", l_d);
+        l_d = Serializer.Load<save_game>(Application.persistentDataPath + "/car_game.gd");
     }
 
     public void play_button_sound()
@@ -429,8 +429,8 @@ public class vehicle_switch : MonoBehaviour
         if (l_d.purchased_cars[index] == true && l_d.unlocked_cars[index] == true)
         {
             l_d.car_selected = index;
-            Serializer.Save<save_game>(Application.persistentDataPath + "car_game.gd", l_d);
-            l_d = Serializer.Load<save_game>(Application.persistentDataPath + "car_game.gd");
+            Serializer.Save<save_game>(Application.persistentDataPath + "/car_game.gd", l_d);
+            l_d = Serializer.Load<save_game>(Application.persistentDataPath + "/car_game.gd");
             done = false;
         }
         }
@@ -452,8 +452,8 @@ public class vehicle_switch : MonoBehaviour
                 coin_t.text = l_d.coins.ToString();
                 l_d.purchased_cars[index] = true;
                 done = false;
-                Serializer.Save<save_game>(Application.persistentDataPath + "car_game.gd", l_d);
-                l_d = Serializer.Load<save_game>(Application.persistentDataPath + "car_game.gd");
+                Serializer.Save<save_game>(Application.persistentDataPath + "/car_game.gd", l_d);
+                l_d = Serializer.Load<save_game>(Application.persistentDataPath + "/car_game.gd");
             }
 
             else
@@ -505,8 +505,8 @@ public class vehicle_switch : MonoBehaviour
     {
         if (l_d != null)
         {
-            Serializer.Save<save_game>(Application.persistentDataPath + "car_game.gd", l_d);
-            l_d = Serializer.Load<save_game>(Application.persistentDataPath + "car_game.gd");
+            Serializer.Save<save_game>(Application.persistentDataPath + "/car_game.gd", l_d);
+            l_d = Serializer.Load<save_game>(Application.persistentDataPath + "/car_game.gd");
         }
         else
         {

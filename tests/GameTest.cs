@@ -22,10 +22,10 @@ public abstract class GameTest : IDisposable
         Engine.Reset();
         foreach (var (field, value) in static_start) field.SetValue(null, value);
         Directory.CreateDirectory(folder);
-        Application.persistentDataPath = folder + "/";
+        Application.persistentDataPath = folder;
     }
 
-    protected static string save_path => Application.persistentDataPath + "car_game.gd";
+    protected static string save_path => Path.Combine(Application.persistentDataPath, "car_game.gd");
     protected static save_game saved => Serializer.Load<save_game>(save_path);
 
     /// <summary>Loads a scene as the example builds it, with what <paramref name="extra"/> adds to
