@@ -673,12 +673,12 @@ public class destruction_race_ui_manager : MonoBehaviour
         else
         {
             // After the countdown this runs every frame: it saves the game, and once
-            // played_without_ad goes past the threshold it asks for an ad with call mode 3 each
-            // frame.
+            // played_without_ad goes past the threshold it asks for an ad with call mode 3. Asking
+            // pauses the game, so no other ad is asked for until it resumes.
             if (l_d != null)
             {
                 Serializer.Save<save_game>(Application.persistentDataPath + "/car_game.gd", l_d);
-                if (l_d.played_without_ad > static_class.ad_after_n_turns)
+                if (l_d.played_without_ad > static_class.ad_after_n_turns && !paused)
                 {
                     show_rewarded_video(3);
                 }

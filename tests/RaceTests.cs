@@ -607,6 +607,7 @@ public class RaceTests : GameTest
         System.IO.StringWriter output = log();
         find<destruction_race_ui_manager>("level_manager").start_race();
         Engine.RunFrames(400);
+        Assert.Single(output.ToString().Split('\n'), l => l.StartsWith("ad_show_called"));
         Assert.Contains("[Unity Ads] showing", output.ToString());
         Assert.Equal(0, saved.played_without_ad);
         Assert.True(saved.one_time_ad);
