@@ -174,6 +174,7 @@ public class vehicle_switch : MonoBehaviour
             {
                 if (l_d.unlocked_cars[index] == true && l_d.purchased_cars[index] == true)
                 {
+                    static_class.selected_car = index;
                     StartCoroutine("race");
                 }
                 else
@@ -277,8 +278,9 @@ public class vehicle_switch : MonoBehaviour
             {
                 if (l_d.unlocked_cars[index] == true && l_d.purchased_cars[index] == true)
                 {
-                    // Each save is followed by loading the same file, and l_d is replaced by the
-                    // loaded object.
+                    // The car on show is the one driven. Each save is followed by loading the same
+                    // file, and l_d is replaced by the loaded object.
+                    l_d.car_selected = index;
                     Serializer.Save<save_game>(Application.persistentDataPath + "/car_game.gd", l_d);
                     l_d = Serializer.Load<save_game>(Application.persistentDataPath + "/car_game.gd");
                     static_class.selected_car = l_d.car_selected;

@@ -87,8 +87,10 @@ public class GarageTests : GameTest
         g.next();
         g.select_car_();
         Assert.Equal(7, saved.car_selected);
+        g.next();
         g.drive();
-        Assert.Equal(7, static_class.selected_car);
+        Assert.Equal(0, static_class.selected_car);
+        Assert.Equal(0, saved.car_selected);
         Assert.NotNull(GameObject.Find("loading_bar"));
         Engine.Frame();
         Assert.Equal(2 + 9 * 1 + 2, SceneManager.GetActiveScene().buildIndex);
