@@ -3,8 +3,8 @@ using UnityEngine.UI;
 using static Scenes;
 
 /// <summary>
-/// Scene 0, the stage menu: three stage groups of nine stages, each group ending with its
-/// locked_images, one star_images row, the panels, sound_obj, coin_t and loading_bar.
+/// Scene 0, the stage menu: three stage groups of nine stages, each group ending with its badges
+/// (its locked_images and star_images rows), the panels, sound_obj, coin_t and loading_bar.
 /// </summary>
 public static class MenuScene
 {
@@ -22,16 +22,16 @@ public static class MenuScene
         {
             GameObject group = Make(groups[d] + "_stages");
             for (int i = 0; i < 9; i++) Make("stage_" + i, group).transform.position = new Vector3(0, 0, 20 * i);
-            GameObject locks = Make("locked_images", group);
+            GameObject badges = Make("badges", group), locks = Make("locked_images", badges);
             for (int i = 0; i < 9; i++) Ui("lock_" + i, locks, 100 + 120 * i, 300, typeof(Image));
+            GameObject stars = Ui("star_images", badges, 640, 250);
+            for (int i = 0; i < 9; i++)
+            {
+                GameObject stage = Ui("stars_" + i, stars, 100 + 120 * i, 250);
+                for (int j = 0; j < 3; j++) Panel("filled_star", Ui("star_" + j, stage, 70 + 120 * i + 30 * j, 250, typeof(Image)), false);
+            }
             manager.stages[d] = group;
             manager.back_ground_button_image[d] = Ui(groups[d] + "_button", canvas, 400 + 240 * d, 650, typeof(Image));
-        }
-        GameObject stars = Ui("star_images", canvas, 640, 250);
-        for (int i = 0; i < 9; i++)
-        {
-            GameObject stage = Ui("stars_" + i, stars, 100 + 120 * i, 250);
-            for (int j = 0; j < 3; j++) Panel("filled_star", Ui("star_" + j, stage, 70 + 120 * i + 30 * j, 250, typeof(Image)), false);
         }
         Panel("race_locked", canvas, true, true);
         manager.rate_us = Panel("rate_us", canvas, false, true);

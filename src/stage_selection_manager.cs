@@ -302,8 +302,8 @@ public class stage_selection_manager : MonoBehaviour
                         dificulty = 2;
 
                         // Cleared and found again after the groups are toggled. GameObject.Find
-                        // returns only active objects, so this picks up the locked_images of the
-                        // group now shown.
+                        // returns only active objects, so this picks up the locked_images and
+                        // star_images of the group now shown.
                         locked_images = null;
 
                         static_class.selected_difficulty = dificulty;
@@ -325,6 +325,7 @@ public class stage_selection_manager : MonoBehaviour
                         }
 
                         locked_images = GameObject.Find("locked_images");
+                        star_images = GameObject.Find("star_images");
                         if (l_d != null && locked_images != null)
                         {
 
@@ -336,8 +337,6 @@ public class stage_selection_manager : MonoBehaviour
                                 if (l_d.unlocked_stages[dificulty, i])
                                 {
                                     locked_images.transform.GetChild(i).gameObject.SetActive(false);
-                                    // star_images is not looked up again. The one found in Start
-                                    // is still the object changed here, whichever group is shown.
                                     star_images.transform.GetChild(i).gameObject.SetActive(true);
                                     if (l_d.stars_taken[dificulty, i] == 3)
                                     {
@@ -418,6 +417,7 @@ public class stage_selection_manager : MonoBehaviour
                         }
 
                         locked_images = GameObject.Find("locked_images");
+                        star_images = GameObject.Find("star_images");
                         if (l_d != null && locked_images != null)
                         {
 
@@ -506,6 +506,7 @@ public class stage_selection_manager : MonoBehaviour
                         }
 
                         locked_images = GameObject.Find("locked_images");
+                        star_images = GameObject.Find("star_images");
                         if (l_d != null && locked_images != null)
                         {
 

@@ -29,8 +29,8 @@ public class MenuTests : GameTest
 
         Assert.NotNull(GameObject.Find("easy_stages"));
         Assert.Null(GameObject.Find("medium_stages"));
-        Assert.False(shown("easy_stages/locked_images/lock_0"));
-        Assert.True(shown("easy_stages/locked_images/lock_1"));
+        Assert.False(shown("easy_stages/badges/locked_images/lock_0"));
+        Assert.True(shown("easy_stages/badges/locked_images/lock_1"));
         Assert.True(shown("star_images/stars_0"));
         Assert.False(shown("star_images/stars_1"));
         Assert.False(shown("star_images/stars_0/star_0/filled_star"));
@@ -48,8 +48,8 @@ public class MenuTests : GameTest
 
         menu.medium();
         Assert.Null(GameObject.Find("easy_stages"));
-        Assert.True(shown("medium_stages/locked_images/lock_0"));
-        Assert.False(shown("medium_stages/locked_images/lock_1"));
+        Assert.True(shown("medium_stages/badges/locked_images/lock_0"));
+        Assert.False(shown("medium_stages/badges/locked_images/lock_1"));
         Assert.True(shown("star_images/stars_1/star_1/filled_star"));
         Assert.False(shown("star_images/stars_1/star_2/filled_star"));
         Assert.True(GameObject.Find("medium_button").GetComponent<Image>().enabled);
