@@ -113,18 +113,6 @@ public class stage_selection_manager : MonoBehaviour
             // load comes back null, the branch further down is taken.
             l_d = Serializer.Load<save_game>(Application.persistentDataPath + "/car_game.gd"); ;
         }
-        if (l_d!=null)
-        {
-            // The rate prompt opens once played_with_out_rating reaches rate_after_n_turns (3),
-            // until rated is set.
-            if(!l_d.rated)
-            {
-                if(l_d.played_with_out_rating>=static_class.rate_after_n_turns)
-                {
-                    rate_us.SetActive(true);
-                }
-            }
-        }
         // Hidden before the difficulty calls because easy, medium and hard do nothing while
         // race_locked is active. These calls also throw if race_locked is null.
         if(race_locked!=null)
@@ -132,8 +120,7 @@ public class stage_selection_manager : MonoBehaviour
             race_locked.SetActive(false);
         }
 
-        // These calls also pick the visible stage group. If rate_us was just opened, they do
-        // nothing and the stage groups keep whatever state the scene starts with.
+        // These calls also pick the visible stage group, so rate_us is opened only after them.
         if (dificulty == 0)
         {
             Debug.Log("easy");
@@ -148,6 +135,19 @@ public class stage_selection_manager : MonoBehaviour
         if (dificulty == 2)
         {
             hard();
+        }
+
+        if (l_d!=null)
+        {
+            // The rate prompt opens once played_with_out_rating reaches rate_after_n_turns (3),
+            // until rated is set.
+            if(!l_d.rated)
+            {
+                if(l_d.played_with_out_rating>=static_class.rate_after_n_turns)
+                {
+                    rate_us.SetActive(true);
+                }
+            }
         }
 
         if (l_d != null)

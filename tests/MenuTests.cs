@@ -140,9 +140,11 @@ public class MenuTests : GameTest
     {
         default_save();
         edit_save(s => s.played_with_out_rating = 3);
+        static_class.selected_difficulty = 1;
         stage_selection_manager menu = MenuScene.Build();
         Engine.RunFrames(2);
         Assert.True(menu.rate_us.activeSelf);
+        Assert.True(shown("medium_stages") && GameObject.Find("easy_stages") == null);
 
         Application.internetReachability = NetworkReachability.NotReachable;
         menu.rate_five_stars_1();
