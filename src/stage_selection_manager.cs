@@ -841,8 +841,8 @@ public class stage_selection_manager : MonoBehaviour
 
     public void open_play_store()
     {
-        // Builds the store link from productName, not from google_play_link.
-        Application.OpenURL("market://details?id=" + Application.productName);
+        // Builds the store link from the package name, not from google_play_link.
+        Application.OpenURL("market://details?id=" + Application.identifier);
     }
 
     public void no()

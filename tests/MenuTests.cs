@@ -157,7 +157,7 @@ public class MenuTests : GameTest
         menu.rate_five_stars_1();
         Assert.True(menu.r_u_sure.activeSelf);
         menu.rate_five_stars_2();
-        Assert.Equal("market://details?id=Game", Application.openedURL);
+        Assert.Equal("market://details?id=com.DefaultCompany.Game", Application.openedURL);
         Assert.True(saved.rated);
         Assert.False(menu.rate_us.activeSelf || menu.r_u_sure.activeSelf);
     }

@@ -296,6 +296,8 @@ namespace UnityEngine
         }
         public static string dataPath => AppContext.BaseDirectory.TrimEnd('/');
         public static string productName => "Game";
+        /// <summary>The package name, Unity's default for the product.</summary>
+        public static string identifier => "com.DefaultCompany." + productName;
         /// <summary>Reachable unless the host says not.</summary>
         public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
         /// <summary>The last address OpenURL was given.</summary>
