@@ -57,7 +57,8 @@ public class score_increment_acript : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        if (stack.Count > 0)
+        // Counting goes on while a popped value is not yet fully added, even with the stack empty.
+        if (stack.Count > 0 || tmp_score < pooped_value)
         {
             if (first_time)
             {

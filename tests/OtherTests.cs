@@ -42,7 +42,7 @@ public class OtherTests : GameTest
         Transform player = Make("player").transform;
         foreach (float z in new[] { -10f, 50, 120 }) Make("runner", null, "runner").transform.position = new Vector3(0, 0, z);
         var score = Make("score", null, null, typeof(score_increment_acript)).GetComponent<score_increment_acript>();
-        (score.hurry_text, score.text_of_far_dis) = (Ui("hurry", null, 640, 500), Label("far_count", null, 640, 450));
+        (score.hurry_text, score.text_of_far_dis, score.score_unit_inc_time) = (Ui("hurry", null, 640, 500), Label("far_count", null, 640, 450), 0.25f);
         var tip = Make("tip", null, null, typeof(show_tip)).GetComponent<show_tip>();
         GameObject tip_text = Make("tip_text", tip.gameObject);
         string time() => clock.minutes.text + ":" + clock.seconds.text;
@@ -58,7 +58,7 @@ public class OtherTests : GameTest
         Assert.False(tip_text.activeSelf);
         Engine.RunFrames(104);
         Assert.Equal("0:59", time());
-        Assert.True((int)typeof(score_increment_acript).GetField("score", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(score) >= 2);
+        Assert.Equal(5, (int)typeof(score_increment_acript).GetField("score", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(score));
 
         player.position = new Vector3(0, 0, -200);
         Engine.RunFrames(60);
