@@ -33,7 +33,7 @@ public class AdScript : MonoBehaviour
         }
         rw = RewardBasedVideoAd.Instance;
 
-        Advertisement.Initialize("YOUR_UNITY_ADS_PROJECT_ID", false);
+        Advertisement.Initialize(gameID, false);
 
         // reward_video() reads rw, so rw has to be assigned above before this call.
         reward_video();

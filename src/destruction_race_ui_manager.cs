@@ -952,12 +952,11 @@ public class destruction_race_ui_manager : MonoBehaviour
                 {
 
                     seconds_s--;
-                    // When the minutes roll over, seconds is set to 60 rather than 59, so each
-                    // full minute shows 60 before counting down.
-                    if (seconds_s <= 0 && minutes_m > 0)
+                    // Past a whole minute the minutes roll over and seconds go on from 59.
+                    if (seconds_s < 0 && minutes_m > 0)
                     {
                         minutes_m--;
-                        seconds_s = 60;
+                        seconds_s = 59;
                     }
                     else if (seconds_s <= 0 && minutes_m <= 0 && !crashed && !won && !lost)
                     {

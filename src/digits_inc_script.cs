@@ -91,10 +91,11 @@ public class digits_inc_script : MonoBehaviour
             began = false;
         }
         // Steps of inc can overshoot the target; clamping snaps back to it, e.g. inc 10 from 0
-        // toward 25 gives 30, then 25.
-        if (ins_val > value_to_reach)
+        // toward 25 gives 30, then 25. Reaching the target, past it or on it, ends the count.
+        if (ins_val > value_to_reach || (began && ins_val == value_to_reach))
         {
             ins_val = value_to_reach;
+            began = false;
             if (play_cash_reg_sound)
             {
                 des.play_cash_reg_sound();

@@ -29,11 +29,10 @@ public class Time_counter : MonoBehaviour
         if (time > 1)
         {
             seconds_t--;
-            // After reaching 0 the display shows 60 with one minute less; for example 5:01 becomes
-            // 5:00 shown as 4:60.
-            if (seconds_t < 1)
+            // Past a whole minute the minutes roll over; for example 5:00 becomes 4:59.
+            if (seconds_t < 0)
             {
-                seconds_t = 60;
+                seconds_t = 59;
                 minutes_t--;
             }
             time = 0;

@@ -144,6 +144,7 @@ public class vehicle_switch : MonoBehaviour
                             lock_price_text = prices.transform.GetChild(i).gameObject.transform.Find("locked_price_text").GetComponent<Text>();
                             lock_price_text.text = car_prices[i].ToString();
                                 buy_car.SetActive(true);
+                                select_car.SetActive(false);
                         }
                         }
                     }
@@ -416,6 +417,8 @@ public class vehicle_switch : MonoBehaviour
         l_d.unlocked_stages[0, 0] = true;
         Serializer.Save<save_game>(Application.persistentDataPath + "/car_game.gd", l_d);
         l_d = Serializer.Load<save_game>(Application.persistentDataPath + "/car_game.gd");
+        coin_t.text = l_d.coins.ToString();
+        done = false;
     }
 
     public void play_button_sound()

@@ -85,16 +85,18 @@ public class RaceTests : GameTest
     }
 
     [Fact]
-    public void J14_a_minute_rolls_over_to_60_seconds_and_the_clock_stops_while_paused()
+    public void J14_a_minute_rolls_over_to_59_seconds_and_the_clock_stops_while_paused()
     {
         var race = started_race();
         race.minutes_m = 1;
         race.seconds_s = 1;
         Engine.RunFrames(52);
-        Assert.Equal("00:60", clock);
+        Assert.Equal("01:00", clock);
+        Engine.RunFrames(52);
+        Assert.Equal("00:59", clock);
         race.pause_gameplay();
         Engine.RunFrames(150);
-        Assert.Equal("00:60", clock);
+        Assert.Equal("00:59", clock);
     }
 
     [Fact]
