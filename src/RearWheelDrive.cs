@@ -120,8 +120,8 @@ public class RearWheelDrive : MonoBehaviour
 
     private void FixedUpdate()
     {
-        speed -= Time.deltaTime * acceleration;
-        speed = Mathf.Clamp(speed, max_rpm, 0);
+        speed += Time.deltaTime * acceleration;
+        speed = Mathf.Clamp(speed, 0, max_rpm);
         if (on_ground())
         {
             GetComponent<Rigidbody>().velocity = transform.forward * speed;

@@ -241,7 +241,7 @@ public class DrivingTests : GameTest
         Assert.True(sounds[1].enabled && !sounds[2].enabled);
         Engine.RunFrames(60);
         Assert.True(!sounds[1].enabled && sounds[2].enabled);
-        near(new Vector3(0, 0, 30), car.GetComponent<Rigidbody>().velocity);
+        near(new Vector3(0, 0, 12.4f), car.GetComponent<Rigidbody>().velocity);
 
         Input.SetKey(KeyCode.D, true);
         Engine.Frame();
@@ -255,7 +255,8 @@ public class DrivingTests : GameTest
 
         drive.check_ground();
         Assert.True(drive.life_bar.transform.GetChild(2).gameObject.activeSelf);
-        Engine.RunFrames(50);
+        Engine.RunFrames(120);
+        near(new Vector3(0, 0, 30), car.GetComponent<Rigidbody>().velocity);
         drive.check_ground();
         Assert.False(drive.life_bar.transform.GetChild(2).gameObject.activeSelf);
         Assert.True(drive.life_bar.transform.GetChild(1).gameObject.activeSelf);
