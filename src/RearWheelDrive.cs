@@ -52,26 +52,19 @@ public class RearWheelDrive : MonoBehaviour
         Ray rn = new Ray(place_ob.transform.position + (-place_ob.transform.right * place_ob.transform.localScale.x / 2) + (-place_ob.transform.forward * place_ob.transform.localScale.z / 2), Vector3.down);
 
         RaycastHit hit;
-        if (Physics.Raycast(r, out hit))
+        // A side is checked whenever the ray before it finds no block, so ground under the back
+        // does not hide a block under a corner.
+        if (Physics.Raycast(r, out hit) && hit.transform.tag == "block")
         {
-            if (hit.transform.tag == "block")
-            {
-                GetComponent<life_bar_and_score>().reduce_health();
-            }
+            GetComponent<life_bar_and_score>().reduce_health();
         }
-        else if (Physics.Raycast(rp, out hit))
+        else if (Physics.Raycast(rp, out hit) && hit.transform.tag == "block")
         {
-            if (hit.transform.tag == "block")
-            {
-                GetComponent<life_bar_and_score>().reduce_health();
-            }
+            GetComponent<life_bar_and_score>().reduce_health();
         }
-        else if (Physics.Raycast(rn, out hit))
+        else if (Physics.Raycast(rn, out hit) && hit.transform.tag == "block")
         {
-            if (hit.transform.tag == "block")
-            {
-                GetComponent<life_bar_and_score>().reduce_health();
-            }
+            GetComponent<life_bar_and_score>().reduce_health();
         }
     }
 
