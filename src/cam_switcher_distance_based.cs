@@ -60,6 +60,8 @@ public class cam_switcher_distance_based : MonoBehaviour
             {
                 if ((cams[indexes[j]].transform.position - transform.position).magnitude < (cams[indexes[minimum_index]].transform.position - transform.position).magnitude)
                 {
+                    // The camera that was nearest until now is turned off, as the farther ones are.
+                    cams[indexes[minimum_index]].SetActive(false);
                     minimum_index = j;
                 }
                 else

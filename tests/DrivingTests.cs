@@ -218,6 +218,9 @@ public class DrivingTests : GameTest
         Assert.Equal(1, along(cam.forward, chase.lokky.transform.position - cam.position), 4);
         Assert.Equal(1, along(stand.transform.forward, car.transform.position), 4);
         Assert.Equal(new[] { false, true, false }, switcher.cams.Select(c => c.activeSelf));
+        switcher.transform.position = new Vector3(0, 0, 10);
+        Engine.Frame();
+        Assert.Equal(new[] { true, false, false }, switcher.cams.Select(c => c.activeSelf));
         switcher.transform.position = new Vector3(0, 0, 15);
         Engine.Frame();
         Assert.Equal(new[] { false, false, true }, switcher.cams.Select(c => c.activeSelf));
