@@ -44,7 +44,13 @@ public class destroyable_traffic_ai : MonoBehaviour
                // wraps to slot 0.
                if(index_pos < ts.Length-1)
                {
-                   ts[index_pos] = transform;
+                   // Each slot keeps its own point, set to where the car is at that moment.
+                   if (ts[index_pos] == null)
+                   {
+                       ts[index_pos] = new GameObject("recorded_position").transform;
+                   }
+                   ts[index_pos].position = transform.position;
+                   ts[index_pos].rotation = transform.rotation;
                    index_pos += 1;
                }
 

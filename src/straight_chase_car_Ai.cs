@@ -52,9 +52,13 @@ public class straight_chase_car_Ai : MonoBehaviour
                     prev_position = present_position;
                     if (index_pos < ts.Length - 1)
                     {
-                        // Every slot holds the same Transform reference, not a copy of the
-                        // position at that moment.
-                        ts[index_pos] = transform;
+                        // Each slot keeps its own point, set to where the car is at that moment.
+                        if (ts[index_pos] == null)
+                        {
+                            ts[index_pos] = new GameObject("recorded_position").transform;
+                        }
+                        ts[index_pos].position = transform.position;
+                        ts[index_pos].rotation = transform.rotation;
                         index_pos++;
                     }
                     else

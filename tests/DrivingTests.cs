@@ -174,6 +174,7 @@ public class DrivingTests : GameTest
 
         var ai = chaser.GetComponent<straight_chase_car_Ai>();
         Assert.True(ai.index_pos > 10 && ai.ts.Take(ai.index_pos).All(t => t != null));
+        Assert.True(ai.ts[0].position.z < 61 && traffic_ai.ts[0].position.z < 1);
         Assert.True(chaser.transform.position.z > 60 && chaser.transform.position.z <= 110, chaser.transform.position.ToString());
         Assert.Same(maker.dummy_cube.transform, follower.GetComponent<RVP.FollowAI>().target);
         float ahead = maker.dummy_cube.transform.position.z - 60;
