@@ -130,7 +130,7 @@ public class traffic_straight_ai : MonoBehaviour
 
                 if (rch.transform.tag == "traffic_ai")
                 {
-                    brake(Mathf.Abs(transform.position.z - rch.transform.position.z - transform.localScale.z), rch.transform.GetComponent<traffic_straight_ai>().speed);
+                    brake(Mathf.Abs(transform.position.z - rch.transform.position.z + transform.localScale.z), rch.transform.GetComponent<traffic_straight_ai>().speed);
                     changing_speed = m_speed;
                     changed_speed = false;
                     time = 0;

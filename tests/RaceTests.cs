@@ -138,6 +138,8 @@ public class RaceTests : GameTest
         car.speed = car.m_speed;
         Engine.RunFrames(10);
         Assert.True(car.speed < car.m_speed - 1);
+        Engine.RunFrames(30);
+        Assert.True(car.transform.position.z < 5006, "it keeps behind the car ahead");
 
         traffic_straight_ai left = Object.FindObjectsOfType<traffic_straight_ai>().First(c => c.transform.position.x == 0 && c.enabled);
         left.transform.position = new Vector3(0, 0.5f, player.transform.position.z - 31);
