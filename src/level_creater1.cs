@@ -188,7 +188,10 @@ public class level_creater1 : MonoBehaviour
                     prev_ins_obj = ins_obj;
                     if (delete)
                     {
-                        Destroy(present_obj.gameObject);
+                        if (present_obj != null)
+                        {
+                            Destroy(present_obj.gameObject);
+                        }
                         Debug.Log("delete");
                         ins_obj = Instantiate(blocks[index], new Vector3(prev_ins_obj.transform.position.x, 0, prev_ins_obj.transform.position.z), blocks[index].transform.rotation);
                         Destroy(prev_ins_obj);

@@ -111,7 +111,7 @@ public class path_finder : MonoBehaviour
     {
         for (int i = 0; i < level.transform.childCount; i++)
         {
-            if (!alredy_connected(level.transform.GetChild(i).gameObject))
+            if (!already_connected_obj.Contains(level.transform.GetChild(i).gameObject))
             {
                 for (int j = 0; j < level.transform.GetChild(i).childCount; j++)
                 {

@@ -201,9 +201,9 @@ public class traffic : MonoBehaviour {
 	public void create_traffic(GameObject ter, int ter_sensor_count,int Child_to_appear )
 	{
 		GameObject tr_car = (GameObject)Instantiate (this.traffic_car, ter.transform.position + ter.transform.GetChild (ter_sensor_count).transform.forward*(1+ this.traffic_car.transform.localScale.z/2) + Vector3.up * this.traffic_car.transform.position.y, Quaternion.identity);
-		// AddComponent means the car ends up with two traffic_car components if the prefab already
-		// has one; GetComponent then returns only one of them.
-		tr_car.AddComponent<traffic_car> ();
+		// Adds a traffic_car only if the prefab has none, so the car runs just the one set up below.
+		if (tr_car.GetComponent<traffic_car>() == null)
+			tr_car.AddComponent<traffic_car> ();
 
 		int i_c_0 = UnityEngine.Random.Range(0,tr_car.transform.childCount);
 		tr_car.transform.GetChild(i_c_0).gameObject.SetActive(true);
@@ -242,8 +242,7 @@ public class traffic : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Probes downward from the front centre and front corners to look for road. The third probe
-	/// reuses ray_forward, so rl always equals f.
+	/// Probes downward from the front centre and front corners to look for road.
 	/// </summary>
 	void cast_ray()
 	{
@@ -268,7 +267,7 @@ public class traffic : MonoBehaviour {
 			}
 		}
 		RaycastHit ray_hit_r_l;
-		if (Physics.Raycast (ray_forward, out ray_hit_r_l)) {
+		if (Physics.Raycast (ray_right_left, out ray_hit_r_l)) {
 			if (ray_hit_r_l.transform.tag == "road") {
 				rl = true;
 			}

@@ -98,8 +98,8 @@ public class traffic_car : MonoBehaviour {
 
 			} else {
 				// Off road, after an exit was chosen at a dead end: turns the car back, shifts it
-				// across two lane offsets and resets to straight-on travel. The velocity magnitude
-				// is kept.
+				// across two lane offsets and resets to straight-on travel, once per dead end. The
+				// velocity magnitude is kept.
 				if (out_g_d != null) {
 
 					transform.LookAt (-out_g_d.transform.forward * 100000f);
@@ -126,6 +126,7 @@ public class traffic_car : MonoBehaviour {
 						right = false;
 						stop = false;
 					first_time = true;
+					out_g_d = null;
 
 				}
 

@@ -127,5 +127,24 @@ public class PuzzleTests : GameTest
         press(KeyCode.Space);
         Assert.Contains(lone, finder.already_connected_obj);
         Assert.Equal(31, Object.FindObjectsOfType<traffic_car>().Length);
+
+        find<traffic>("traffic").create_traffic(start, 3, 0);
+        Assert.Equal(32, Object.FindObjectsOfType<traffic_car>().Length);
+    }
+
+    [Fact]
+    public void J33_a_car_turns_around_once_at_a_dead_end_and_not_again_over_a_block()
+    {
+        load(30);
+        // a block past piece_8_4 makes it a dead end, another lies on the cars' way back
+        GameObject.Find("block_-8_4").transform.position = new Vector3(12, -0.5f, 4);
+        GameObject.Find("block_0_-4").transform.position = new Vector3(4, -0.5f, 0);
+        Transform car = Object.FindObjectsOfType<traffic_car>()[0].transform;
+        Engine.RunFrames(105);
+        near(-Vector3.right, car.forward);
+        float lane = car.position.z;
+        Engine.RunFrames(20);
+        Assert.True(car.position.x < 6);
+        Assert.Equal(lane, car.position.z, 2);
     }
 }
