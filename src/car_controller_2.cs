@@ -29,8 +29,8 @@ public class car_controller_2 : MonoBehaviour
         back_lights.SetActive(false);
         buttons = GameObject.Find("buttons");
         // Scaling by mass makes these act like accelerations. Example: mass 1000 and acceleration
-        // 100 gives 100000. The inc/dec_brake_force methods later clamp this scaled value to
-        // 0..50000.
+        // 100 gives 100000. The inc/dec_brake_force methods scale their step (3000) and their
+        // range (0..50000) by the same mass.
         acceleration = GetComponent<Rigidbody>().mass * acceleration;
         brake_senstivity = GetComponent<Rigidbody>().mass * brake_senstivity;
     }
@@ -204,12 +204,12 @@ public class car_controller_2 : MonoBehaviour
     }
     public void inc_brake_force()
     {
-        brake_senstivity += 3000f;
-        brake_senstivity = Mathf.Clamp(brake_senstivity, 0f, 50000f);
+        brake_senstivity += 3000f * GetComponent<Rigidbody>().mass;
+        brake_senstivity = Mathf.Clamp(brake_senstivity, 0f, 50000f * GetComponent<Rigidbody>().mass);
     }
     public void dec_brake_force()
     {
-        brake_senstivity -= 3000f;
-        brake_senstivity = Mathf.Clamp(brake_senstivity, 0f, 50000f);
+        brake_senstivity -= 3000f * GetComponent<Rigidbody>().mass;
+        brake_senstivity = Mathf.Clamp(brake_senstivity, 0f, 50000f * GetComponent<Rigidbody>().mass);
     }
 }

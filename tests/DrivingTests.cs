@@ -82,10 +82,12 @@ public class DrivingTests : GameTest
         load(2);
         Engine.Frame();
         var car = find<car_controller_2>("player");
+        car.inc_brake_force();
+        Assert.Equal(4000000, car.brake_senstivity);
         for (int i = 0; i < 300; i++) { car.inc_turning_speed(); car.inc_steer_factor(); car.inc_brake_force(); }
         Assert.Equal(70, car.rotational_speed);
         Assert.Equal(5, car.steering_sensitivity_factor);
-        Assert.Equal(50000, car.brake_senstivity);
+        Assert.Equal(50000000, car.brake_senstivity);
         for (int i = 0; i < 300; i++) { car.dec_turning_speed(); car.dec_steer_factor(); car.dec_brake_force(); }
         Assert.Equal(0, car.rotational_speed);
         Assert.Equal(-5, car.steering_sensitivity_factor);
