@@ -214,12 +214,11 @@ public class traffic_creater_straight_Ai_script : MonoBehaviour {
 	}
 
 	private int index_of_car;
-	private GameObject[] cars;
+	public GameObject[] cars;
 	public GameObject settings_panel;
 	private bool shown_settings;
 	/// <summary>
-	/// Cycles through cars and wraps to index 0 after the last one. The cars array is never
-	/// assigned in this class.
+	/// Cycles through cars and wraps to index 0 after the last one. The scene gives the cars.
 	/// </summary>
 	public void change_car()
 	{

@@ -119,6 +119,12 @@ public class RaceTests : GameTest
             Engine.Frame();
             Assert.Equal(end * 67.5f, patch.transform.position.z, 2);
         }
+        var creater = find<traffic_creater_straight_Ai_script>("level_manager");
+        creater.cars = new[] { Make("car_a"), Make("car_b") };
+        creater.change_car();
+        Assert.Equal(new[] { false, true }, creater.cars.Select(c => c.activeSelf));
+        creater.change_car();
+        Assert.Equal(new[] { true, false }, creater.cars.Select(c => c.activeSelf));
 
         Engine.Reset();
         load(20);
