@@ -40,5 +40,6 @@ public class car_audio_manager : MonoBehaviour
         float extra = audio_sources[1].clip.length * 3f;
         audio_sources[1].enabled = true; //beginning car sound
         car_begin = true;
+        time = 0;
     }
 }

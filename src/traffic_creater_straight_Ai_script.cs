@@ -150,13 +150,12 @@ public class traffic_creater_straight_Ai_script : MonoBehaviour {
 	{
 		for (int i = 0; i < environment.Count; i++) {
 			if (!disable) {
-				environment [i].SetActive (true);
-			} else {
 				environment [i].SetActive (false);
+			} else {
+				environment [i].SetActive (true);
 			}
 		}
-		// Toggles visibility. The first call shows everything, and hiding happens only on the
-		// second call.
+		// Toggles visibility. The first call hides everything, the second shows it again.
 		disable = !disable;
 	}
 	private float last_road_patch_z;
@@ -181,9 +180,9 @@ public class traffic_creater_straight_Ai_script : MonoBehaviour {
 	{
 		for (int i = 0; i < traffic_list.Count; i++) {
 			if (!traffic_disable) {
-				traffic_list [i].SetActive (true);
-			} else {
 				traffic_list [i].SetActive (false);
+			} else {
+				traffic_list [i].SetActive (true);
 			}
 		}
 		traffic_disable = !traffic_disable;
@@ -205,12 +204,12 @@ public class traffic_creater_straight_Ai_script : MonoBehaviour {
 	}
 	public void inc_cam_dis()
 	{
-        // Changes cam_y, the same value as the height buttons.
-        GameObject.Find("Main Camera").GetComponent<movie_chaser_cam>().cam_y += 0.1f;
+        // Changes cam_x, the camera's offset along the target's forward, which is negative behind it.
+        GameObject.Find("Main Camera").GetComponent<movie_chaser_cam>().cam_x -= 0.1f;
 	}
 	public void dec_cam_dis()
 	{
-        GameObject.Find("Main Camera").GetComponent<movie_chaser_cam>().cam_y -= 0.1f;
+        GameObject.Find("Main Camera").GetComponent<movie_chaser_cam>().cam_x += 0.1f;
 	}
 
 	private int index_of_car;
