@@ -63,22 +63,22 @@ public class traffic_creater_straight_Ai_script : MonoBehaviour {
 				so.GetComponent <traffic_straight_ai> ().creater = this.gameObject;
 				so.GetComponent <traffic_straight_ai> ().player = player;
 				// Gap to the next car, from d up to 2d, with the base difficulty following the
-				// scene index: under 9 easy, under 18 medium, up to 27 hard.
+				// scene index, 2 + 9 x difficulty + stage: under 11 easy, under 20 medium, up to 28 hard.
 				float dis_btn_traf = UnityEngine.Random.Range (static_class.dis_between_traffic_easy, 2 * static_class.dis_between_traffic_easy);
 				so.GetComponent <traffic_straight_ai> ().dis_between_cars = static_class.dis_between_traffic_easy;
-                    if(SceneManager.GetActiveScene().buildIndex < 9)
+                    if(SceneManager.GetActiveScene().buildIndex < 11)
 				{
 					 dis_btn_traf = UnityEngine.Random.Range (static_class.dis_between_traffic_easy, 2 * static_class.dis_between_traffic_easy);
 					so.GetComponent <traffic_straight_ai> ().dis_between_cars = static_class.dis_between_traffic_easy;
 					so.GetComponent <traffic_straight_ai> ().m_speed = UnityEngine.Random.Range (static_class.speed_traffic_easy/2, static_class.speed_traffic_easy * 2);
 				}
-					else if(SceneManager.GetActiveScene().buildIndex < 18)
+					else if(SceneManager.GetActiveScene().buildIndex < 20)
 				{
 					so.GetComponent <traffic_straight_ai> ().dis_between_cars = static_class.dis_between_traffic_medium;
 					dis_btn_traf = UnityEngine.Random.Range (static_class.dis_between_traffic_medium, 2 * static_class.dis_between_traffic_medium);
 					so.GetComponent <traffic_straight_ai> ().m_speed = UnityEngine.Random.Range (static_class.speed_traffic_medium/2, static_class.speed_traffic_medium * 2);
 				}
-					else if(SceneManager.GetActiveScene().buildIndex <= 27)
+					else if(SceneManager.GetActiveScene().buildIndex <= 28)
 				{
 					so.GetComponent <traffic_straight_ai> ().dis_between_cars = static_class.dis_between_traffic_hard;
 					dis_btn_traf = UnityEngine.Random.Range (static_class.dis_between_traffic_hard, 2 * static_class.dis_between_traffic_hard);

@@ -130,6 +130,9 @@ public class RaceTests : GameTest
         load(20);
         Assert.All(Object.FindObjectsOfType<traffic_straight_ai>(), c => Assert.Equal(120, c.dis_between_cars));
         Assert.All(Object.FindObjectsOfType<traffic_straight_ai>(), c => Assert.InRange(c.m_speed, 10, 40));
+        Engine.Reset();
+        load(10);
+        Assert.All(Object.FindObjectsOfType<traffic_straight_ai>(), c => Assert.InRange(c.m_speed, 5, 20));
     }
 
     [Fact]
