@@ -107,8 +107,9 @@ public static class PuzzleScene
     }
 
     /// <summary>A wheel-collider car at x = 100 on a long road that A/D turn, with a "block" strip
-    /// from z = 60 on the road's right half, just right of the car's middle: body box first, a front and a back wheel with their tyre meshes, three sounds (a
-    /// 3 s count clip, then 1 s clips), the countdown ring and numbers, and three lives.</summary>
+    /// from z = 60 on the road's right half, just right of the car's middle: body box first, a
+    /// front and a back wheel with their tyre meshes, three sounds (a 3 s count clip, then 1 s
+    /// clips), the countdown ring and numbers, and three lives.</summary>
     static void WheelCar(GameObject canvas)
     {
         Box("road", "road", new Vector3(100, -0.5f, 0), new Vector3(20, 1, 4000)).AddComponent<rotate_the_road>().rotation_speed = 30;
