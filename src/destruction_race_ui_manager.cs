@@ -107,7 +107,7 @@ public class destruction_race_ui_manager : MonoBehaviour
     {
         // Spawns the whole set of cars, turns on only the selected car, and detaches it so it
         // exists on its own.
-        GameObject g = (GameObject)Instantiate(player_vehicles, player_vehicles.transform.position, player_vehicles.transform.rotation);
+        GameObject g = Instantiate(player_vehicles, player_vehicles.transform.position, player_vehicles.transform.rotation);
 
         g.transform.GetChild(static_class.selected_car).gameObject.SetActive(true);
 

@@ -78,7 +78,7 @@ public class traffic : MonoBehaviour {
 		if (links.Count > 0) {
 
 			int t = UnityEngine.Random.Range (0, links.Count);
-			GameObject x = (GameObject)Instantiate (ped, links [t].transform.position, Quaternion.identity);
+			GameObject x = Instantiate (ped, links [t].transform.position, Quaternion.identity);
 
 			GameObject l = links [t];
 			List<GameObject> lok = new List<GameObject> ();
@@ -145,7 +145,7 @@ public class traffic : MonoBehaviour {
 		// Shows the sensor's mesh, which marks where the car was spawned.
 		items_with_roads [index_ok].GetComponent <MeshRenderer> ().enabled = true;
 		// Backs the car off the sensor by closeness along the sensor's forward axis.
-		GameObject tr_car = (GameObject)Instantiate (traffic_car, items_with_roads[index_ok].transform.position - items_with_roads[index_ok].transform.forward * closeness, Quaternion.identity);
+		GameObject tr_car = Instantiate (traffic_car, items_with_roads[index_ok].transform.position - items_with_roads[index_ok].transform.forward * closeness, Quaternion.identity);
 		tr_car.transform.position = new Vector3 (tr_car.transform.position.x, this.traffic_car.transform.position.y, tr_car.transform.position.z);
 		int i_c_0 = UnityEngine.Random.Range(0,tr_car.transform.childCount);
 		tr_car.transform.GetChild(i_c_0).gameObject.SetActive(true);
@@ -200,7 +200,7 @@ public class traffic : MonoBehaviour {
 	/// </summary>
 	public void create_traffic(GameObject ter, int ter_sensor_count,int Child_to_appear )
 	{
-		GameObject tr_car = (GameObject)Instantiate (this.traffic_car, ter.transform.position + ter.transform.GetChild (ter_sensor_count).transform.forward*(1+ this.traffic_car.transform.localScale.z/2) + Vector3.up * this.traffic_car.transform.position.y, Quaternion.identity);
+		GameObject tr_car = Instantiate (this.traffic_car, ter.transform.position + ter.transform.GetChild (ter_sensor_count).transform.forward*(1+ this.traffic_car.transform.localScale.z/2) + Vector3.up * this.traffic_car.transform.position.y, Quaternion.identity);
 		// Adds a traffic_car only if the prefab has none, so the car runs just the one set up below.
 		if (tr_car.GetComponent<traffic_car>() == null)
 			tr_car.AddComponent<traffic_car> ();

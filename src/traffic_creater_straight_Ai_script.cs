@@ -54,7 +54,7 @@ public class traffic_creater_straight_Ai_script : MonoBehaviour {
 			float prev_speed_s = 0;
 			GameObject prev_one = null;
 			for (int j = 0; j < no_of_traffic_per_lane; j++) {
-				GameObject so = (GameObject)Instantiate (traffic, new Vector3 (x, traffic.transform.position.y, z), Quaternion.identity);
+				GameObject so = Instantiate (traffic, new Vector3 (x, traffic.transform.position.y, z), Quaternion.identity);
 				last_of_row [i] = so;
 				// Excludes the last child, and with one child this is 0. The same index also
 				// selects a BoxCollider, so the prefab needs at least as many of those as it has
@@ -116,12 +116,12 @@ public class traffic_creater_straight_Ai_script : MonoBehaviour {
 		float z_environment = 0;
 
 		for (int i = 0; i < no_of_road_patches; i++) {
-			GameObject temp = (GameObject)Instantiate (road_patch, new Vector3 (0, road_patch.transform.position.y, z_environment), road_patch.transform.rotation);
+			GameObject temp = Instantiate (road_patch, new Vector3 (0, road_patch.transform.position.y, z_environment), road_patch.transform.rotation);
 
 			// Holds four slots indexed by child position. A tagged child beyond index 3 throws,
 			// and a slot without a tagged child makes SetActive throw.
 			GameObject[] trees_forest = new GameObject[4];
-			GameObject temp2_new = (GameObject)temp.transform.GetChild (0).gameObject;
+			GameObject temp2_new = temp.transform.GetChild (0).gameObject;
 			for (int j = 0; j < temp2_new.transform.childCount; j++) {
 				
 				if (temp2_new.transform.GetChild(j).tag == "forest_obj_trees") {
@@ -273,7 +273,7 @@ public class traffic_creater_straight_Ai_script : MonoBehaviour {
 
 	private void create_destroyable_traffic(Vector3 pos,GameObject g)
 	{
-		GameObject k = (GameObject)Instantiate (destroyable_traffic, pos, Quaternion.identity);
+		GameObject k = Instantiate (destroyable_traffic, pos, Quaternion.identity);
 			if (g != null) {
 				k.transform.Find ("runner").GetComponent<destroyable_traffic_ai> ().traffic_car_to_follow = g;
 			}	
