@@ -37,7 +37,6 @@ public class car_audio_manager : MonoBehaviour
 
     public void start_car()
     {
-        float extra = audio_sources[1].clip.length * 3f;
         audio_sources[1].enabled = true; //beginning car sound
         car_begin = true;
         time = 0;

@@ -47,8 +47,7 @@ public class digits_inc_script : MonoBehaviour
         else if (text_type == type_of_text.seconds_f)
         {
             int total_s = ui_manager.get_time_of_race();
-            int two = (total_s % 60) ;
-            inc_digit(two);
+            inc_digit(total_s % 60);
         }
         else if (text_type == type_of_text.minutes_r)
         {

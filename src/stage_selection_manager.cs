@@ -111,7 +111,7 @@ public class stage_selection_manager : MonoBehaviour
             Serializer.Save<save_game>(Application.persistentDataPath + "/car_game.gd", l_d);
             // Reloading straight after saving means l_d is whatever the file really holds. If that
             // load comes back null, the branch further down is taken.
-            l_d = Serializer.Load<save_game>(Application.persistentDataPath + "/car_game.gd"); ;
+            l_d = Serializer.Load<save_game>(Application.persistentDataPath + "/car_game.gd");
         }
         // Hidden before the difficulty calls because easy, medium and hard do nothing while
         // race_locked is active. These calls also throw if race_locked is null.
@@ -154,8 +154,7 @@ public class stage_selection_manager : MonoBehaviour
         {
             if (GameObject.Find("coin_t") != null)
             {
-                Text text_win = GameObject.Find("coin_t").GetComponent<Text>();
-                text_win.text = l_d.coins.ToString();
+                GameObject.Find("coin_t").GetComponent<Text>().text = l_d.coins.ToString();
             }
         }
         else
@@ -188,7 +187,7 @@ public class stage_selection_manager : MonoBehaviour
 
             l_d.unlocked_stages[0, 0] = true;
             Serializer.Save<save_game>(Application.persistentDataPath + "/car_game.gd", l_d);
-            l_d = Serializer.Load<save_game>(Application.persistentDataPath + "/car_game.gd"); ;
+            l_d = Serializer.Load<save_game>(Application.persistentDataPath + "/car_game.gd");
 
         }
         loading_bar = GameObject.Find("loading_bar");
@@ -789,7 +788,7 @@ public class stage_selection_manager : MonoBehaviour
 
         l_d.unlocked_stages[0, 0] = true;
         Serializer.Save<save_game>(Application.persistentDataPath + "/car_game.gd", l_d);
-        l_d = Serializer.Load<save_game>(Application.persistentDataPath + "/car_game.gd"); ;
+        l_d = Serializer.Load<save_game>(Application.persistentDataPath + "/car_game.gd");
     }
 
     /// <summary>
@@ -816,7 +815,7 @@ public class stage_selection_manager : MonoBehaviour
         {
             l_d.played_with_out_rating = 0;
             Serializer.Save<save_game>(Application.persistentDataPath + "/car_game.gd", l_d);
-            l_d = Serializer.Load<save_game>(Application.persistentDataPath + "/car_game.gd"); ;
+            l_d = Serializer.Load<save_game>(Application.persistentDataPath + "/car_game.gd");
         }
     }
 
@@ -833,7 +832,7 @@ public class stage_selection_manager : MonoBehaviour
             // again.
             l_d.rated = true;
             Serializer.Save<save_game>(Application.persistentDataPath + "/car_game.gd", l_d);
-            l_d = Serializer.Load<save_game>(Application.persistentDataPath + "/car_game.gd"); ;
+            l_d = Serializer.Load<save_game>(Application.persistentDataPath + "/car_game.gd");
             r_u_sure.SetActive(false);
             rate_us.SetActive(false);
         }
