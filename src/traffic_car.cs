@@ -104,9 +104,6 @@ public class traffic_car : MonoBehaviour {
 
 					transform.LookAt (-out_g_d.transform.forward * 100000f);
 					captured_obj = null;
-					// Reassigns the same height, so the position is unchanged here.
-					float k = transform.position.y;
-					transform.position = new Vector3 (transform.position.x, k, transform.position.z);
 
 					if (check_approx (transform.forward, Vector3.forward)) {
 						transform.position = transform.position - 2*Vector3.right * dis_placement;

@@ -71,7 +71,6 @@ public class traffic_straight_ai : MonoBehaviour
 
             if(time>time_to_see && changed_speed==false)
             {
-                changing_speed = changing_speed;
                 time = 0;
                 changed_speed = true;
             }
@@ -170,7 +169,6 @@ public class traffic_straight_ai : MonoBehaviour
 
         if (time > time_to_see && changed_speed == false)
         {
-            changing_speed = changing_speed;
             time = 0;
             changed_speed = true;
         }
