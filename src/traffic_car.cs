@@ -40,7 +40,7 @@ public class traffic_car : MonoBehaviour {
 		// UnityEngine.Random.
 		UnityEngine.Random.InitState ((int)Time.time);
 		// Time for a quarter circle at large_radius. For example, 0.599*2π/4/0.5 ≈ 1.88 s.
-		time_to_check = large_radius*3.14159f*2/4 / speed;
+		time_to_check = large_radius*Mathf.PI*2/4 / speed;
 		// Cars built without a creator apply the lane offset to the radii here. Spawned cars
 		// already received adjusted radii and must not get it twice.
 		if (creater == null) {
