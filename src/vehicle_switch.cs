@@ -317,7 +317,7 @@ public class vehicle_switch : MonoBehaviour
         Debug.Log(1 + (static_class.selected_difficulty + 1) * static_class.no_of_stages_for_each_difficulty + static_class.selected_scene + 1);
         // The build index is 1 + difficulty·stages + scene + 1, e.g. difficulty 1, 5 stages, scene
         // 2 gives 9.
-        AsyncOperation operation = SceneManager.LoadSceneAsync(1 + ((static_class.selected_difficulty-1) + 1) * static_class.no_of_stages_for_each_difficulty + static_class.selected_scene + 1);
+        AsyncOperation operation = SceneManager.LoadSceneAsync(1 + static_class.selected_difficulty * static_class.no_of_stages_for_each_difficulty + static_class.selected_scene + 1);
         if (loading_bar != null)
         {
             Debug.Log("loading_bar_active");
