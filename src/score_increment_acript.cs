@@ -22,7 +22,7 @@ public class score_increment_acript : MonoBehaviour
     float time;
     public float time_of_transition = 2;
 
-    int pooped_value;
+    int popped_value;
 
     int score;
 
@@ -58,11 +58,11 @@ public class score_increment_acript : MonoBehaviour
     void Update()
     {
         // Counting goes on while a popped value is not yet fully added, even with the stack empty.
-        if (stack.Count > 0 || tmp_score < pooped_value)
+        if (stack.Count > 0 || tmp_score < popped_value)
         {
             if (first_time)
             {
-                pooped_value = stack.Pop();
+                popped_value = stack.Pop();
                 tmp_score = 0;
                 first_time = false;
             }
@@ -70,15 +70,15 @@ public class score_increment_acript : MonoBehaviour
             if (time > score_unit_inc_time)
             {
 
-                if (tmp_score >= pooped_value)
+                if (tmp_score >= popped_value)
                 {
                     font_size = 0;
                     font_transition_time = 0;
                     font_time = 0;
                     began_font_inc = true;
                     began_decrement = false;
-                    pooped_value = stack.Pop();
-                    time_of_transition = pooped_value * score_unit_inc_time;
+                    popped_value = stack.Pop();
+                    time_of_transition = popped_value * score_unit_inc_time;
                     tmp_score = 0;
                 }
                 else
