@@ -10,13 +10,13 @@ public class back_tyre_movements : MonoBehaviour
     public float anim_pause_time = 2f;
     public float total_anim_time = 2.666f;
      float acceleration;
-    destruction_race_ui_manager des;
+    destruction_race_ui_manager level_manager;
     float time;
     void Start()
     {
         if(GameObject.Find("level_manager") != null)
         {
-            des = GameObject.Find("level_manager").GetComponent<destruction_race_ui_manager>();
+            level_manager = GameObject.Find("level_manager").GetComponent<destruction_race_ui_manager>();
         }
     }
 
@@ -26,9 +26,9 @@ public class back_tyre_movements : MonoBehaviour
     /// </summary>
     void FixedUpdate()
     {
-        if(des != null)
+        if(level_manager != null)
         {
-            if (des.paused == false)
+            if (level_manager.paused == false)
             {
                 transform.RotateAround(transform.position, transform.right, 200f * Time.deltaTime);
             }

@@ -16,7 +16,7 @@ public class destroyable_traffic_ai : MonoBehaviour
     public GameObject dummy_cube;
     public bool crossed_length;
     GameObject car_c;
-    GameObject time_manager;
+    GameObject level_manager;
     private bool start_car;
     private float time;
     private int index;
@@ -26,7 +26,7 @@ public class destroyable_traffic_ai : MonoBehaviour
     {
         // Replaces any inspector-set array with a fixed 100 slots.
         ts = new Transform[100];
-        time_manager = GameObject.Find("level_manager");
+        level_manager = GameObject.Find("level_manager");
 
     }
 
@@ -63,7 +63,7 @@ public class destroyable_traffic_ai : MonoBehaviour
         }
 
         // Once unpaused, start_car stays true, even if the game is paused again.
-        if (!time_manager.GetComponent<destruction_race_ui_manager>().paused)
+        if (!level_manager.GetComponent<destruction_race_ui_manager>().paused)
         {
             start_car = true;
         }

@@ -17,7 +17,7 @@ public class digits_inc_script : MonoBehaviour
     public type_of_text text_type;
     public int inc = 5;
     inc_coins ui_manager;
-    destruction_race_ui_manager des;
+    destruction_race_ui_manager level_manager;
     public bool began;
     public bool play_cash_reg_sound;
     float time;
@@ -27,7 +27,7 @@ public class digits_inc_script : MonoBehaviour
         // Both managers must sit on an object named "level_manager"; Find returns null otherwise
         // and GetComponent would then throw.
         ui_manager = GameObject.Find("level_manager").GetComponent<inc_coins>();
-        des = GameObject.Find("level_manager").GetComponent<destruction_race_ui_manager>();
+        level_manager = GameObject.Find("level_manager").GetComponent<destruction_race_ui_manager>();
         if (text_type == type_of_text.coins)
         {
             if (ui_manager != null)
@@ -80,7 +80,7 @@ public class digits_inc_script : MonoBehaviour
                 if (time > 0f)
                 {
                     time = 0f;
-                    des.play_coin_sound();
+                    level_manager.play_coin_sound();
                     ins_val += inc;
                 }
             }
@@ -97,7 +97,7 @@ public class digits_inc_script : MonoBehaviour
             began = false;
             if (play_cash_reg_sound)
             {
-                des.play_cash_reg_sound();
+                level_manager.play_cash_reg_sound();
             }
         }
         // Pads single digits so 7 shows as "07", matching a two-digit clock layout.

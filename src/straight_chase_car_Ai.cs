@@ -20,7 +20,7 @@ public class straight_chase_car_Ai : MonoBehaviour
     Vector3 present_position;
     public bool crossed_length;
 
-    GameObject time_manager;
+    GameObject level_manager;
 
     bool start_car;
 
@@ -33,7 +33,7 @@ public class straight_chase_car_Ai : MonoBehaviour
         // Fixed 100 slots, replacing any inspector array.
         ts = new Transform[100];
         // A level_manager object with a destruction_race_ui_manager is required, or Update throws.
-        time_manager = GameObject.Find("level_manager");
+        level_manager = GameObject.Find("level_manager");
     }
 
     // Update is called once per frame
@@ -72,7 +72,7 @@ public class straight_chase_car_Ai : MonoBehaviour
             }
         }
 
-        if(!time_manager.GetComponent<destruction_race_ui_manager>().paused)
+        if(!level_manager.GetComponent<destruction_race_ui_manager>().paused)
         {
             start_car = true;
         }

@@ -22,7 +22,7 @@ public class traffic_straight_ai : MonoBehaviour
     public float time_to_see = 1;
     public GameObject front_collider;
     public GameObject back_collider;
-    GameObject time_manger;
+    GameObject level_manager;
     bool changed_speed=false;
     bool start_cars;
     public bool destroyable=false;
@@ -37,16 +37,16 @@ public class traffic_straight_ai : MonoBehaviour
         changing_speed = m_speed;
         // Update and FixedUpdate use this object without a null check, so the scene needs a
         // "level_manager" object carrying destruction_race_ui_manager.
-        time_manger = GameObject.Find("level_manager");
+        level_manager = GameObject.Find("level_manager");
         // The last child is the destroyable marker, so the child order of the car prefab matters.
-        if(time_manger!=null && time_manger.GetComponent<destruction_race_ui_manager>().destroy_traffic_scene==true && destroyable==true)
+        if(level_manager!=null && level_manager.GetComponent<destruction_race_ui_manager>().destroy_traffic_scene==true && destroyable==true)
         {
             this.gameObject.transform.GetChild(this.gameObject.transform.childCount - 1).transform.gameObject.SetActive(true);
         }
     }
     private void Update()
     {
-        if (time_manger.GetComponent<destruction_race_ui_manager>().paused == false)
+        if (level_manager.GetComponent<destruction_race_ui_manager>().paused == false)
         {
             no_one = false;
             if (player != null)
@@ -195,7 +195,7 @@ void accelerate()
     {
         
             // start_cars is set only by Update, so cars stay still until Update has run once.
-            if (start_cars && time_manger.GetComponent<destruction_race_ui_manager>().paused == false)
+            if (start_cars && level_manager.GetComponent<destruction_race_ui_manager>().paused == false)
             {
                 move_1();
             }
@@ -219,7 +219,7 @@ void accelerate()
         {
             // With dis_between_cars=10 this gives a gap of 20 to 30 units.
             float dis = UnityEngine.Random.Range(dis_between_cars * 2, dis_between_cars * 3);
-            if (time_manger != null && time_manger.GetComponent<destruction_race_ui_manager>().destroy_traffic_scene==true)
+            if (level_manager != null && level_manager.GetComponent<destruction_race_ui_manager>().destroy_traffic_scene==true)
             {
                 // The integer Range returns 0 to 999, so 399 in 1000 draws drop the marker and the
                 // rest make the car destroyable.
@@ -258,7 +258,7 @@ void accelerate()
         if (creater != null)
         {
             float dis = UnityEngine.Random.Range(dis_between_cars * 2, dis_between_cars * 3);
-            if (time_manger != null && time_manger.GetComponent<destruction_race_ui_manager>().destroy_traffic_scene == true)
+            if (level_manager != null && level_manager.GetComponent<destruction_race_ui_manager>().destroy_traffic_scene == true)
             {
                 if (Random.Range(0, 1000) > 600)
                 {
