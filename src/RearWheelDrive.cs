@@ -71,16 +71,12 @@ public class RearWheelDrive : MonoBehaviour
     bool on_ground()
     {
         var col = transform.GetChild(0).gameObject;
-        Vector3 back = Vector3.zero, pos = Vector3.zero, neg = Vector3.zero;
+        Vector3 back = Vector3.zero;
 
 
         back = col.transform.position + (-transform.forward * col.transform.lossyScale.z / 2);
-        pos = col.transform.position + (transform.forward * col.transform.localScale.z / 2) + (transform.right * col.transform.localScale.x / 2);
-        neg = col.transform.position + (transform.forward * col.transform.localScale.z / 2) + (-transform.right * col.transform.localScale.x / 2);
         
         Ray rm = new Ray(back, -transform.up);
-        Ray rp = new Ray(pos, -transform.up);
-        Ray rn = new Ray(neg, -transform.up);
         indic.transform.position = back + rm.direction * col.transform.lossyScale.y;
         
         
@@ -98,7 +94,6 @@ public class RearWheelDrive : MonoBehaviour
     void Update()
     {
         float angle = maxAngle * Input.GetAxis("Horizontal");
-        float torque = maxTorque * Input.GetAxis("Vertical");
 
         foreach (WheelCollider wheel in wheels)
         {

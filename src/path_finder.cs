@@ -35,7 +35,6 @@ public class path_finder : MonoBehaviour
         Ray ray_down = new Ray(this.transform.GetChild(0).transform.position, Vector3.down);
         RaycastHit hit;
         GameObject road;
-        GameObject prev_road = indicator.gameObject;
         overloop = 0;
         for (int i = 0; i < indic.Count; i++)
         {
@@ -97,7 +96,6 @@ public class path_finder : MonoBehaviour
 
                         }
                     }
-                    prev_road = road;
                     overloop++;
                 }
             }

@@ -141,7 +141,6 @@ public class traffic : MonoBehaviour {
 			}
 		}
 		int index_ok = UnityEngine.Random.Range (0,items_with_roads.Count);
-		Ray ray2 = new Ray (items_with_roads [index_ok].transform.position, items_with_roads [index_ok].transform.forward);
 		// Shows the sensor's mesh, which marks where the car was spawned.
 		items_with_roads [index_ok].GetComponent <MeshRenderer> ().enabled = true;
 		// Backs the car off the sensor by closeness along the sensor's forward axis.

@@ -51,8 +51,6 @@ public class traffic_creater_straight_Ai_script : MonoBehaviour {
 		for (int i = 0; i < no_of_lanes; i++) {
 			// The lane's first car is placed at a random z from 0 to 49; int Range excludes 50.
 			float z = UnityEngine.Random.Range (0, 50);
-			float prev_speed_s = 0;
-			GameObject prev_one = null;
 			for (int j = 0; j < no_of_traffic_per_lane; j++) {
 				GameObject so = Instantiate (traffic, new Vector3 (x, traffic.transform.position.y, z), Quaternion.identity);
 				last_of_row [i] = so;
@@ -103,9 +101,7 @@ public class traffic_creater_straight_Ai_script : MonoBehaviour {
 					}
 				}
 				so.transform.GetChild (child_tot).gameObject.SetActive (true);
-				prev_one = so;
 				z += dis_btn_traf;	
-				prev_speed_s = so.GetComponent <traffic_straight_ai> ().m_speed;
 			}
 			// Lanes are 4.5 units apart along x.
 			x += 4.5f;
