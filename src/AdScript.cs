@@ -20,7 +20,7 @@ public class AdScript : MonoBehaviour
     [SerializeField]
     private string gameID = "YOUR_UNITY_GAME_ID";
     private bool google_rewarded_loaded;
-    private AppLovin applovi;
+    private AppLovin app_lovin;
     public int call_mode;
 
     private void Awake()
@@ -132,14 +132,14 @@ public class AdScript : MonoBehaviour
     public void init()
     {
         rw = RewardBasedVideoAd.Instance;
-        applovi = AppLovin.getDefaultPlugin();
-        applovi.setSdkKey("YOUR_APPLOVIN_SDK_KEY");
-        applovi.initializeSdk();
-        applovi.preloadInterstitial();
+        app_lovin = AppLovin.getDefaultPlugin();
+        app_lovin.setSdkKey("YOUR_APPLOVIN_SDK_KEY");
+        app_lovin.initializeSdk();
+        app_lovin.preloadInterstitial();
         // The listener is given by object name, and events arrive through onAppLovinEventReceived,
         // which nothing here calls directly. Events are only delivered if the object carrying this
         // component is named "level_manager".
-        applovi.setAdListener("level_manager");
+        app_lovin.setAdListener("level_manager");
 
     }
 
@@ -205,21 +205,21 @@ public class AdScript : MonoBehaviour
     /// </summary>
     public void app_lovin_ad()
     {
-        if (applovi == null)
+        if (app_lovin == null)
         {
             return;
         }
 
         else
         {
-            if (!applovi.hasPreloadedInterstitial())
+            if (!app_lovin.hasPreloadedInterstitial())
             {
-                applovi.preloadInterstitial();
+                app_lovin.preloadInterstitial();
             }
 
             else
             {
-                applovi.showInterstitial();
+                app_lovin.showInterstitial();
                 GetComponent<destruction_race_ui_manager>().ad_running = true;
             }
         }

@@ -93,7 +93,7 @@ public class destruction_race_ui_manager : MonoBehaviour
     bool start_revive_counting;
     bool revived;
     bool got_the_coins;
-    int cars_near_missed_;
+    int no_of_cars_near_missed;
     public save_game l_d;
     GameObject coin_less_t;
     GameObject get_coins;
@@ -838,12 +838,12 @@ public class destruction_race_ui_manager : MonoBehaviour
 
                 // Only the first object tagged "chaser" is moved 10 units ahead of the player,
                 // then made non-kinematic and upright.
-                GameObject g_2 = GameObject.FindGameObjectWithTag("chaser");
-                if (g_2 != null)
+                GameObject chaser = GameObject.FindGameObjectWithTag("chaser");
+                if (chaser != null)
                 {
-                    g_2.transform.position = player.transform.position + Vector3.forward * 10;
-                    g_2.GetComponent<Rigidbody>().isKinematic = false;
-                    g_2.transform.rotation = Quaternion.identity;
+                    chaser.transform.position = player.transform.position + Vector3.forward * 10;
+                    chaser.GetComponent<Rigidbody>().isKinematic = false;
+                    chaser.transform.rotation = Quaternion.identity;
                 }
 
                 // Gives back one life only when at most one is left. When a maintain_speed label
@@ -869,12 +869,12 @@ public class destruction_race_ui_manager : MonoBehaviour
                 // just counts it down from there.
                 seconds_s += 30;
 
-                GameObject g_2 = GameObject.FindGameObjectWithTag("chaser");
-                if (g_2 != null)
+                GameObject chaser = GameObject.FindGameObjectWithTag("chaser");
+                if (chaser != null)
                 {
-                    g_2.transform.position = player.transform.position + Vector3.forward * 10;
-                    g_2.GetComponent<Rigidbody>().isKinematic = false;
-                    g_2.transform.rotation = Quaternion.identity;
+                    chaser.transform.position = player.transform.position + Vector3.forward * 10;
+                    chaser.GetComponent<Rigidbody>().isKinematic = false;
+                    chaser.transform.rotation = Quaternion.identity;
                 }
             }
         revive_ui.transform.position = revive_ui.GetComponent<initial_ui_movements>().initial_pos;
@@ -1400,14 +1400,14 @@ public class destruction_race_ui_manager : MonoBehaviour
     {
         if (cars_near_missed != null)
         {
-            cars_near_missed_++;
+            no_of_cars_near_missed++;
             Debug.Log("near_miss");
             // The counter stops updating at the target, and reaching cars_to_near_miss wins the
             // race.
-            if(cars_near_missed_ < cars_to_near_miss)
+            if(no_of_cars_near_missed < cars_to_near_miss)
             {
 
-                cars_near_missed.GetComponent<Text>().text = cars_near_missed_.ToString();
+                cars_near_missed.GetComponent<Text>().text = no_of_cars_near_missed.ToString();
             }
             else
             {
