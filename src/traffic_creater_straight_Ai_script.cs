@@ -57,7 +57,7 @@ public class traffic_creater_straight_Ai_script : MonoBehaviour {
 				// Excludes the last child, and with one child this is 0. The same index also
 				// selects a BoxCollider, so the prefab needs at least as many of those as it has
 				// children.
-				int child_tot = UnityEngine.Random.Range (0, so.transform.childCount - 1);
+				int index_of_child = UnityEngine.Random.Range (0, so.transform.childCount - 1);
 				so.GetComponent <traffic_straight_ai> ().creater = this.gameObject;
 				so.GetComponent <traffic_straight_ai> ().player = player;
 				// Gap to the next car, from d up to 2d, with the base difficulty following the
@@ -85,11 +85,11 @@ public class traffic_creater_straight_Ai_script : MonoBehaviour {
 				so.GetComponent <traffic_straight_ai> ().acceleration = UnityEngine.Random.Range (acceleration_range, acceleration_range * 6);
 				so.GetComponent <traffic_straight_ai> ().range_to_look = UnityEngine.Random.Range (range_to_look, range_to_look * 2);
 				so.GetComponent <traffic_straight_ai> ().no_distance = no_distance;
-				so.GetComponent <traffic_straight_ai> ().index_of_child = child_tot;
+				so.GetComponent <traffic_straight_ai> ().index_of_child = index_of_child;
 
 				so.GetComponent <traffic_straight_ai> ().row_number = i;
 				BoxCollider[] boxes = so.GetComponents<BoxCollider> ();
-				boxes[child_tot].enabled = true;
+				boxes[index_of_child].enabled = true;
 				traffic_list.Add (so);
 				// In destroy-traffic scenes, each car has about a one-in-two chance (501 to 999 of
 				// 0 to 999) of being destroyable.
@@ -100,7 +100,7 @@ public class traffic_creater_straight_Ai_script : MonoBehaviour {
 						so.GetComponent <traffic_straight_ai> ().destroyable = false;
 					}
 				}
-				so.transform.GetChild (child_tot).gameObject.SetActive (true);
+				so.transform.GetChild (index_of_child).gameObject.SetActive (true);
 				z += dis_btn_traf;	
 			}
 			// Lanes are 4.5 units apart along x.
@@ -112,29 +112,29 @@ public class traffic_creater_straight_Ai_script : MonoBehaviour {
 		float z_environment = 0;
 
 		for (int i = 0; i < no_of_road_patches; i++) {
-			GameObject temp = Instantiate (road_patch, new Vector3 (0, road_patch.transform.position.y, z_environment), road_patch.transform.rotation);
+			GameObject patch = Instantiate (road_patch, new Vector3 (0, road_patch.transform.position.y, z_environment), road_patch.transform.rotation);
 
 			// Holds four slots indexed by child position. A tagged child beyond index 3 throws,
 			// and a slot without a tagged child makes SetActive throw.
 			GameObject[] trees_forest = new GameObject[4];
-			GameObject temp2_new = temp.transform.GetChild (0).gameObject;
-			for (int j = 0; j < temp2_new.transform.childCount; j++) {
+			GameObject trees = patch.transform.GetChild (0).gameObject;
+			for (int j = 0; j < trees.transform.childCount; j++) {
 				
-				if (temp2_new.transform.GetChild(j).tag == "forest_obj_trees") {
-					trees_forest [j] = temp2_new.transform.GetChild (j).gameObject;
+				if (trees.transform.GetChild(j).tag == "forest_obj_trees") {
+					trees_forest [j] = trees.transform.GetChild (j).gameObject;
 				}
 			} 
 			// Exactly one of the four tree sets is left active on each patch.
-			int no_of_forests = UnityEngine.Random.Range(0,trees_forest.Length);
+			int shown_forest = UnityEngine.Random.Range(0,trees_forest.Length);
 			for(int j=0;j< trees_forest.Length;j++)
 			{
-				if (j != no_of_forests) {
+				if (j != shown_forest) {
 					trees_forest [j].SetActive (false);
 				} else {
 					trees_forest [j].SetActive (true);
 				}
 			}
-			environment.Add (temp);
+			environment.Add (patch);
 			z_environment += distance_between_road_patches;
 
 		}

@@ -235,8 +235,8 @@ void accelerate()
                 }
             }
             // row_number must be a valid index into the creator's last_of_row array.
-            Vector3 back_collider_= creater.GetComponent<traffic_creater_straight_Ai_script>().last_of_row[row_number].GetComponent<traffic_straight_ai>().front_collider.transform.position;
-            transform.position = new Vector3(creater.GetComponent<traffic_creater_straight_Ai_script>().last_of_row[row_number].transform.position.x, creater.GetComponent<traffic_creater_straight_Ai_script>().traffic.transform.position.y, back_collider_.z) + Vector3.forward * dis;
+            Vector3 last_car_front= creater.GetComponent<traffic_creater_straight_Ai_script>().last_of_row[row_number].GetComponent<traffic_straight_ai>().front_collider.transform.position;
+            transform.position = new Vector3(creater.GetComponent<traffic_creater_straight_Ai_script>().last_of_row[row_number].transform.position.x, creater.GetComponent<traffic_creater_straight_Ai_script>().traffic.transform.position.y, last_car_front.z) + Vector3.forward * dis;
             // If the new spot is within 35 units of the player, the car is placed no_distance
             // ahead of the player instead.
             if (Mathf.Abs(player.transform.position.z - transform.position.z) < 35)
@@ -274,8 +274,8 @@ void accelerate()
             // The old last car is cleared before this car is flagged. If this car was already the
             // row's last, it ends up flagged true, so each row keeps exactly one last car.
             creater.GetComponent<traffic_creater_straight_Ai_script>().last_of_row[row_number].GetComponent<traffic_straight_ai>().last_of_row = false;
-            Vector3 back_collider_ = creater.GetComponent<traffic_creater_straight_Ai_script>().last_of_row[row_number].transform.position;
-            transform.position = back_collider_ + Vector3.forward * dis;
+            Vector3 last_car_position = creater.GetComponent<traffic_creater_straight_Ai_script>().last_of_row[row_number].transform.position;
+            transform.position = last_car_position + Vector3.forward * dis;
             creater.GetComponent<traffic_creater_straight_Ai_script>().last_of_row[row_number] = this.gameObject;
             this.GetComponent<traffic_straight_ai>().last_of_row = true;
             m_speed = UnityEngine.Random.Range(2, creater.GetComponent<traffic_creater_straight_Ai_script>().speed_of_traffic * 2);
