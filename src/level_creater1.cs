@@ -20,7 +20,7 @@ public class level_creater1 : MonoBehaviour
     public Transform parent;
     float time;
     bool created;
-    int index1;
+    int drop_index;
     Vector3 selected_pos;
     GameObject prev_obj;
     GameObject present_obj;
@@ -33,7 +33,7 @@ public class level_creater1 : MonoBehaviour
     bool began_gen;
     List<GameObject> blo = new List<GameObject>();
     // Start is called before the first frame update
-    List<GameObject> li = new List<GameObject>();
+    List<GameObject> grid_blocks = new List<GameObject>();
     private bool by_hand = true;
     void Start()
     {
@@ -61,17 +61,17 @@ public class level_creater1 : MonoBehaviour
             
             lef_x += scale;
         }
-        for (int i = 0; i<li.Count; i++)
+        for (int i = 0; i<grid_blocks.Count; i++)
         {
-            Destroy(li[i].gameObject);
+            Destroy(grid_blocks[i].gameObject);
         }
-        li.Clear();
+        grid_blocks.Clear();
         for (int j =0;j< positions.Count;j++)
         {
             int k = UnityEngine.Random.Range(0, blocks.Length);
             GameObject  b =  Instantiate(blocks[k], positions[j] , blocks[k].transform.rotation);
             b.transform.SetParent(parent);
-            li.Add(b);
+            grid_blocks.Add(b);
         }
     }
     void generate()
@@ -85,13 +85,13 @@ public class level_creater1 : MonoBehaviour
                 int k = UnityEngine.Random.Range(0, blocks.Length);
                 // Blocks spawn at height 150 and get a large downward push, so each block needs a
                 // Rigidbody.
-                GameObject a = Instantiate(blocks[k], new Vector3(positions[index1].x,150f,positions[index1].z), blocks[k].transform.rotation);
+                GameObject a = Instantiate(blocks[k], new Vector3(positions[drop_index].x,150f,positions[drop_index].z), blocks[k].transform.rotation);
                 a.GetComponent<Rigidbody>().AddForce(-(a.transform.up * 1000000));
                 time = 0;
-                index1++;
+                drop_index++;
             }
             // Stops once every grid position has had a block dropped.
-            if(index1 > positions.Count -1)
+            if(drop_index > positions.Count -1)
             {
                 created = true;
             }
@@ -121,18 +121,18 @@ public class level_creater1 : MonoBehaviour
          
             if (Input.GetKeyDown(KeyCode.G))
             {
-                for (int i = 0; i < li.Count; i++)
+                for (int i = 0; i < grid_blocks.Count; i++)
                 {
-                    Destroy(li[i].gameObject);
+                    Destroy(grid_blocks[i].gameObject);
                 }
-                li.Clear();
+                grid_blocks.Clear();
                 for (int j = 0; j < positions.Count; j++)
                 {
 
                     int k = UnityEngine.Random.Range(0, blocks.Length);
                     GameObject b = Instantiate(blocks[k], positions[j], blocks[k].transform.rotation);
                     b.transform.SetParent(parent);
-                    li.Add(b);
+                    grid_blocks.Add(b);
                 }
             }
         }

@@ -146,8 +146,8 @@ public class traffic : MonoBehaviour {
 		// Backs the car off the sensor by closeness along the sensor's forward axis.
 		GameObject tr_car = Instantiate (traffic_car, items_with_roads[index_ok].transform.position - items_with_roads[index_ok].transform.forward * closeness, Quaternion.identity);
 		tr_car.transform.position = new Vector3 (tr_car.transform.position.x, this.traffic_car.transform.position.y, tr_car.transform.position.z);
-		int i_c_0 = UnityEngine.Random.Range(0,tr_car.transform.childCount);
-		tr_car.transform.GetChild(i_c_0).gameObject.SetActive(true);
+		int child_number = UnityEngine.Random.Range(0,tr_car.transform.childCount);
+		tr_car.transform.GetChild(child_number).gameObject.SetActive(true);
 		// Float Range is inclusive, so speed 5 gives 5 to 10.
 		tr_car.GetComponent <traffic_car>().speed = UnityEngine.Random.Range(speed, 2*speed);
 		// Widens the right-turn radius and narrows the left-turn radius by the lane offset. With
@@ -155,7 +155,7 @@ public class traffic : MonoBehaviour {
 		tr_car.GetComponent <traffic_car> ().large_radius = large_radius + dis_placement;
 		tr_car.GetComponent <traffic_car> ().small_radius = small_radius - dis_placement;
 		tr_car.GetComponent <traffic_car> ().dis_placement = dis_placement;
-		tr_car.GetComponent<traffic_car>().child_number = i_c_0;
+		tr_car.GetComponent<traffic_car>().child_number = child_number;
 		tr_car.GetComponent <traffic_car> ().creater = this.gameObject;
 		tr_car.GetComponent <traffic_car> ().ray_indicator = ray_indic;
 
@@ -204,14 +204,14 @@ public class traffic : MonoBehaviour {
 		if (tr_car.GetComponent<traffic_car>() == null)
 			tr_car.AddComponent<traffic_car> ();
 
-		int i_c_0 = UnityEngine.Random.Range(0,tr_car.transform.childCount);
-		tr_car.transform.GetChild(i_c_0).gameObject.SetActive(true);
+		int child_number = UnityEngine.Random.Range(0,tr_car.transform.childCount);
+		tr_car.transform.GetChild(child_number).gameObject.SetActive(true);
 		// Unlike get_random_direction, speed here is fixed rather than randomised.
 		tr_car.GetComponent <traffic_car>().speed = this.speed;
 		tr_car.GetComponent <traffic_car> ().large_radius = large_radius + dis_placement;
 		tr_car.GetComponent <traffic_car> ().small_radius = small_radius - dis_placement;
 		tr_car.GetComponent <traffic_car> ().dis_placement = dis_placement;
-		tr_car.GetComponent<traffic_car>().child_number = i_c_0;
+		tr_car.GetComponent<traffic_car>().child_number = child_number;
 		tr_car.GetComponent <traffic_car> ().creater = this.gameObject;
 
 		tr_car.transform.LookAt (-ter.transform.GetChild (ter_sensor_count).transform.forward * 10000f);
