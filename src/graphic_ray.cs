@@ -33,12 +33,12 @@ public class graphic_ray : MonoBehaviour
         if (Input.touchCount > 0)
         {
             // Needs a GraphicRaycaster on this object, normally on the Canvas.
-            GraphicRaycaster ray = GetComponent<GraphicRaycaster>();
+            GraphicRaycaster raycaster = GetComponent<GraphicRaycaster>();
             PointerEventData click_data = new PointerEventData(null);
             click_data.position = Input.GetTouch(0).position;
 
             List<UnityEngine.EventSystems.RaycastResult> results = new List<UnityEngine.EventSystems.RaycastResult>();
-            ray.Raycast(click_data, results);
+            raycaster.Raycast(click_data, results);
 
             for (int i = 0; i < results.Count; i++)
             {
@@ -69,12 +69,12 @@ public class graphic_ray : MonoBehaviour
         // set pressed.
         if (Input.GetMouseButton(0))
         {
-            GraphicRaycaster ray = GetComponent<GraphicRaycaster>();
+            GraphicRaycaster raycaster = GetComponent<GraphicRaycaster>();
             PointerEventData click_data = new PointerEventData(null);
             click_data.position = Input.mousePosition;
 
             List<UnityEngine.EventSystems.RaycastResult> results = new List<UnityEngine.EventSystems.RaycastResult>();
-            ray.Raycast(click_data, results);
+            raycaster.Raycast(click_data, results);
            
 
             for (int i = 0; i < results.Count; i++)

@@ -322,11 +322,9 @@ public class vehicle_switch : MonoBehaviour
         {
             Debug.Log("loading_bar_active");
             loading_bar.SetActive(true);
-            GameObject pic_1 = loading_bar.transform.Find("loading_images").gameObject;
-            // This local index only picks one random loading image to show. It is separate from
-            // the car index field.
-            int index = Random.Range(0, pic_1.transform.childCount);
-            pic_1.transform.GetChild(index).gameObject.SetActive(true);
+            GameObject loading_images = loading_bar.transform.Find("loading_images").gameObject;
+            int loading_image_index = Random.Range(0, loading_images.transform.childCount);
+            loading_images.transform.GetChild(loading_image_index).gameObject.SetActive(true);
             
         }
         while (!operation.isDone)
@@ -367,9 +365,9 @@ public class vehicle_switch : MonoBehaviour
         {
             Debug.Log("loading_bar_active");
             loading_bar.SetActive(true);
-            GameObject pic_1 = loading_bar.transform.Find("loading_images").gameObject;
-            int index = Random.Range(0, pic_1.transform.childCount);
-            pic_1.transform.GetChild(index).gameObject.SetActive(true);
+            GameObject loading_images = loading_bar.transform.Find("loading_images").gameObject;
+            int loading_image_index = Random.Range(0, loading_images.transform.childCount);
+            loading_images.transform.GetChild(loading_image_index).gameObject.SetActive(true);
         }
         while (!operation.isDone)
         {
