@@ -22,8 +22,8 @@ public class jump_and_translation : MonoBehaviour
         vertical_frequency = 180f / time;
 
         // Number of hops over the span, e.g. 1 / 0.1 = 10.
-        float total_time = total_span / dis_to_cover;
-        horizontal_frequency = vertical_frequency / total_time;
+        float no_of_hops = total_span / dis_to_cover;
+        horizontal_frequency = vertical_frequency / no_of_hops;
 
         initial_pos = transform.position;
     }
