@@ -106,13 +106,14 @@ public static class PuzzleScene
         return car;
     }
 
-    /// <summary>A wheel-collider car at x = 100 on a long road that A/D turn, with a "block" strip
+    /// <summary>A wheel-collider car at x = 100 on a long road that A/D turn (untagged, as
+    /// traffic_car takes a "road" for a piece with a parent), with a "block" strip
     /// from z = 60 on the road's right half, just right of the car's middle: body box first, a
     /// front and a back wheel with their tyre meshes, three sounds (a 3 s count clip, then 1 s
     /// clips), the countdown ring and numbers, and three lives.</summary>
     static void WheelCar(GameObject canvas)
     {
-        Box("road", "road", new Vector3(100, -0.5f, 0), new Vector3(20, 1, 4000)).AddComponent<rotate_the_road>().rotation_speed = 30;
+        Box("road", null, new Vector3(100, -0.5f, 0), new Vector3(20, 1, 4000)).AddComponent<rotate_the_road>().rotation_speed = 30;
         Box("block_strip", "block", new Vector3(105.1f, 0.1f, 530), new Vector3(9.8f, 0.2f, 940));
         GameObject car = Make("wheel_car", null, null, typeof(Rigidbody), typeof(RearWheelDrive), typeof(life_bar_and_score), typeof(EasySuspension),
             typeof(AudioSource), typeof(AudioSource), typeof(AudioSource), typeof(car_audio_manager), typeof(initial_count_sequence));
